@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class GetFonctionForDialogueAnimation : MonoBehaviour
+{
+    public DialogManager manager;
+
+    public void endTheAnimation()
+    {
+        manager.endAdialogue();
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class noDestroy : MonoBehaviour
+{
+    void Start()
+    {
+        DontDestroyOnLoad(gameObject);
+    }
+}
