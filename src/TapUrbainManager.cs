@@ -27,11 +27,11 @@ public class TapUrbainManager : TapTableauJungle
             source.PlayOneShot(onSound);
 
             int index = Random.Range(0, tapNotLightUp.Count);
-            go = tapNotLightUp[index];
+            o = tapNotLightUp[index];
             // Removing it here keeps a lit window from being picked twice until a tap returns it.
             tapNotLightUp.RemoveAt(index);
-            tapLightUp.Add(go);
-            go.GetComponent<TapObjectUrbain>().lightOn();
+            tapLightUp.Add(o);
+            o.GetComponent<TapObjectUrbain>().lightOn();
             timerChangePannel[0] = Random.Range(100, 250) / 100f;
         }
     }
