@@ -1,0 +1,202 @@
+// Stand-in for the Unity engine: camera, renderers, colliders and physics rays, animation, particles, audio and assets; they keep what was set.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Sprite : Object { }
+    public class AudioClip : Object { }
+    public class TextAsset : Object
+    {
+        public TextAsset() { }
+        public TextAsset(string text) { this.text = text; }
+        public string text { get; }
+    }
+
+    /// <summary>Orthographic, looking along +z.</summary>
+    public class Camera : Behaviour
+    {
+        public bool orthographic = true;
+        public float orthographicSize = 5f;
+        public float aspect => (float)Screen.width / Screen.height;
+        public int pixelWidth => Screen.width;
+        public int pixelHeight => Screen.height;
+        /// <summary>The first enabled camera on an active object tagged MainCamera.</summary>
+        public static Camera main
+        {
+            get
+            {
+                foreach (GameObject go in EngineHost.s_Objects.ToArray())
+                {
+                    if (go.m_Tag != "MainCamera" || !EngineHost.IsLive(go)) continue;
+                    foreach (Component c in go.m_Components) if (c is Camera cam && cam.m_EnabledLive) return cam;
+                }
+                return null;
+            }
+        }
+        /// <summary>z of the point is the distance in front of the camera.</summary>
+        public Vector3 ScreenToWorldPoint(Vector3 p)
+        {
+            Vector3 c = transform.position;
+            float h = orthographicSize, w = h * aspect;
+            return new Vector3(c.x + (p.x / Screen.width * 2f - 1f) * w, c.y + (p.y / Screen.height * 2f - 1f) * h, c.z + p.z);
+        }
+        public Vector3 WorldToScreenPoint(Vector3 p)
+        {
+            Vector3 c = transform.position;
+            float h = orthographicSize, w = h * aspect;
+            return new Vector3(((p.x - c.x) / w + 1f) / 2f * Screen.width, ((p.y - c.y) / h + 1f) / 2f * Screen.height, p.z - c.z);
+        }
+        public Ray ScreenPointToRay(Vector3 p) => new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, 0)), Vector3.forward);
+    }
+
+    public class Renderer : Component
+    {
+        public bool enabled = true;
+        public int sortingOrder;
+    }
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite;
+        public Color color = Color.white;
+        public bool flipX, flipY;
+    }
+
+    public class Collider : Component { public bool enabled = true; }
+    /// <summary>Axis aligned; center and size are scaled by the lossy scale.</summary>
+    public class BoxCollider : Collider
+    {
+        public Vector3 center;
+        public Vector3 size = Vector3.one;
+    }
+    public class Collider2D : Behaviour { }
+    /// <summary>A rectangle in x and y at its object's z; only the pointer's mouse messages see it.</summary>
+    public class BoxCollider2D : Collider2D
+    {
+        public Vector2 offset;
+        public Vector2 size = Vector2.one;
+    }
+
+    public struct Ray
+    {
+        public Vector3 origin, direction;
+        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
+        public Vector3 GetPoint(float distance) => origin + direction * distance;
+    }
+    public struct RaycastHit
+    {
+        internal Collider m_Collider;
+        public Vector3 point;
+        public float distance;
+        public Collider collider => m_Collider;
+        public Transform transform => m_Collider == null ? null : m_Collider.transform;
+    }
+
+    /// <summary>Rays against the enabled BoxColliders of active scene objects (3D only, as in Unity), nearest first.</summary>
+    public static class Physics
+    {
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Raycast(ray, out hitInfo, float.PositiveInfinity);
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+        {
+            hitInfo = default;
+            Component c = EngineHost.RayTest(ray, maxDistance, false, out float d);
+            if (c == null) return false;
+            hitInfo = new RaycastHit { m_Collider = (Collider)c, distance = d, point = ray.GetPoint(d) };
+            return true;
+        }
+        public static bool Linecast(Vector3 start, Vector3 end) => Linecast(start, end, out _);
+        public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo)
+        {
+            return Raycast(new Ray(start, end - start), out hitInfo, Vector3.Distance(start, end));
+        }
+    }
+
+    public struct AnimatorStateInfo { }
+
+    /// <summary>Keeps its parameters; triggers stay set until reset, and every fired trigger is listed.</summary>
+    public class Animator : Behaviour
+    {
+        public float speed = 1f;
+        internal Dictionary<string, object> m_Params = new Dictionary<string, object>();
+        /// <summary>Host side: every trigger set, in order.</summary>
+        public List<string> Triggers = new List<string>();
+        /// <summary>Host side: the last state given to Play.</summary>
+        public string LastPlayedState;
+
+        public bool IsTriggerSet(string name) => m_Params.TryGetValue(name, out object v) && v is bool b && b && Triggers.Contains(name);
+        public void SetTrigger(string name) { m_Params[name] = true; Triggers.Add(name); }
+        public void ResetTrigger(string name) { m_Params[name] = false; }
+        public void SetBool(string name, bool value) => m_Params[name] = value;
+        public bool GetBool(string name) => m_Params.TryGetValue(name, out object v) && v is bool b && b;
+        public void SetFloat(string name, float value) => m_Params[name] = value;
+        public float GetFloat(string name) => m_Params.TryGetValue(name, out object v) && v is float f ? f : 0f;
+        public void SetInteger(string name, int value) => m_Params[name] = value;
+        public int GetInteger(string name) => m_Params.TryGetValue(name, out object v) && v is int i ? i : 0;
+        public void Play(string stateName) => LastPlayedState = stateName;
+    }
+
+    public class StateMachineBehaviour : ScriptableObject
+    {
+        public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+        public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+        public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+    }
+
+    public class AnimationState
+    {
+        public string name;
+        public float speed = 1f;
+    }
+    public class Animation : Behaviour
+    {
+        internal Dictionary<string, AnimationState> m_States = new Dictionary<string, AnimationState>();
+        public AnimationState this[string name]
+        {
+            get
+            {
+                if (!m_States.TryGetValue(name, out AnimationState s)) m_States[name] = s = new AnimationState { name = name };
+                return s;
+            }
+        }
+    }
+
+    public class ParticleSystem : Component
+    {
+        /// <summary>Host side: particles emitted so far.</summary>
+        public int EmittedCount;
+        public bool isPlaying { get; private set; }
+        public void Emit(int count) => EmittedCount += count;
+        public void Play() => isPlaying = true;
+        public void Stop() => isPlaying = false;
+    }
+
+    /// <summary>Plays nothing; keeps its state and the clips asked for.</summary>
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public float volume = 1f;
+        public bool loop, mute, playOnAwake = true;
+        private bool m_Playing, m_Paused;
+        /// <summary>Host side: every clip played (Play and PlayOneShot), in order.</summary>
+        public List<AudioClip> PlayedClips = new List<AudioClip>();
+
+        public bool isPlaying => m_Playing;
+        public void Play() { m_Playing = true; m_Paused = false; PlayedClips.Add(clip); }
+        public void Stop() { m_Playing = false; m_Paused = false; }
+        public void Pause() { if (m_Playing) { m_Playing = false; m_Paused = true; } }
+        public void UnPause() { if (m_Paused) { m_Playing = true; m_Paused = false; } }
+        public void PlayOneShot(AudioClip clip) => PlayedClips.Add(clip);
+        public void PlayOneShot(AudioClip clip, float volumeScale) => PlayedClips.Add(clip);
+        private void OnEnable() { if (playOnAwake && clip != null && !m_Playing) Play(); }
+        private void OnDisable() { m_Playing = false; }
+    }
+}
+
+namespace UnityEngine.Audio
+{
+    public class AudioMixer : Object
+    {
+        private readonly Dictionary<string, float> m_Values = new Dictionary<string, float>();
+        public bool SetFloat(string name, float value) { m_Values[name] = value; return true; }
+        public bool GetFloat(string name, out float value) => m_Values.TryGetValue(name, out value);
+    }
+}

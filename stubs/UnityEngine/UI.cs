@@ -1,0 +1,112 @@
+// Stand-in for the Unity engine: UnityEvents, UI components (they keep what was set) and the drag event interfaces.
+using System;
+using System.Collections.Generic;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+
+    public abstract class UnityEventBase
+    {
+        internal List<Delegate> m_Calls = new List<Delegate>();
+        public void RemoveAllListeners() => m_Calls.Clear();
+        /// <summary>A copy with the same listeners, for Instantiate.</summary>
+        internal UnityEventBase CloneEvent()
+        {
+            var e = (UnityEventBase)MemberwiseClone();
+            e.m_Calls = new List<Delegate>(m_Calls);
+            return e;
+        }
+    }
+    [Serializable]
+    public class UnityEvent : UnityEventBase
+    {
+        public void AddListener(UnityAction call) => m_Calls.Add(call);
+        public void RemoveListener(UnityAction call) => m_Calls.Remove(call);
+        public void Invoke() { foreach (UnityAction a in m_Calls.ToArray()) a(); }
+    }
+    [Serializable]
+    public class UnityEvent<T0> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0> call) => m_Calls.Add(call);
+        public void RemoveListener(UnityAction<T0> call) => m_Calls.Remove(call);
+        public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in m_Calls.ToArray()) a(arg0); }
+    }
+    [Serializable]
+    public class UnityEvent<T0, T1> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0, T1> call) => m_Calls.Add(call);
+        public void RemoveListener(UnityAction<T0, T1> call) => m_Calls.Remove(call);
+        public void Invoke(T0 arg0, T1 arg1) { foreach (UnityAction<T0, T1> a in m_Calls.ToArray()) a(arg0, arg1); }
+    }
+}
+
+namespace UnityEngine.EventSystems
+{
+    public class UIBehaviour : MonoBehaviour { }
+    public class EventSystem : UIBehaviour { }
+    public abstract class AbstractEventData { }
+    public class BaseEventData : AbstractEventData
+    {
+        public BaseEventData(EventSystem eventSystem) { }
+    }
+    public class PointerEventData : BaseEventData
+    {
+        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+        public Vector2 position { get; set; }
+        public Vector2 delta { get; set; }
+        public Vector2 pressPosition { get; set; }
+    }
+    public interface IEventSystemHandler { }
+    public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
+    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
+    public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
+}
+
+namespace UnityEngine.UI
+{
+    public abstract class Graphic : UIBehaviour
+    {
+        public Color color = Color.white;
+    }
+    public abstract class MaskableGraphic : Graphic { }
+    public class Text : MaskableGraphic
+    {
+        public string text = "";
+        public int fontSize = 14;
+    }
+    public class Image : MaskableGraphic
+    {
+        public Sprite sprite;
+        public float fillAmount = 1f;
+    }
+    public class Selectable : UIBehaviour
+    {
+        public bool interactable = true;
+    }
+    public class Button : Selectable
+    {
+        [Serializable] public class ButtonClickedEvent : UnityEvent { }
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+    }
+    public class Toggle : Selectable
+    {
+        [Serializable] public class ToggleEvent : UnityEvent<bool> { }
+        public ToggleEvent onValueChanged = new ToggleEvent();
+        private bool m_IsOn = true;
+        /// <summary>A change calls onValueChanged, as in Unity.</summary>
+        public bool isOn
+        {
+            get => m_IsOn;
+            set { if (m_IsOn == value) return; m_IsOn = value; onValueChanged.Invoke(value); }
+        }
+    }
+    public class InputField : Selectable
+    {
+        public string text = "";
+    }
+}
