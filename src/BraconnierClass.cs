@@ -99,7 +99,7 @@ public class BraconnierClass : UiManageClass
             
         }
 
-        if (score > scoreRanks[0] && fanfareBool == false)
+        if (errors < scoreRanks[0] && fanfareBool == false)
         {
             fanfareBool = true;
             source.PlayOneShot(fanfare);
