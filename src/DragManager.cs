@@ -152,6 +152,7 @@ public class DragManager : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndD
         // Written every frame, so targetPosition is the only source of the target's position.
         target.position = targetPosition;
         cameraFollow.targetPositionReplace();
+        targetPosition = target.position;
 
     }
     //fonction qui détecte quand la souri est préssée en commençant le swipe sur les parties de la carte faut pas que ce soit dans un dialogue ou une autre ui

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: the host side (frame loop, lifecycle messages, coroutines, Instantiate/Destroy, scene loads, rays, input).
+// Stand-in for the Unity engine: the host side (frame loop, lifecycle messages, coroutines, Instantiate/Destroy, scene loads, rays, input, the EventSystem's drags).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -19,7 +19,9 @@ namespace UnityEngine
         internal static int s_Frame;
         internal static double s_Time, s_UnscaledTime;
         private static bool s_InFrame, s_EndPhase;
-        private static GameObject s_MouseTarget;
+        private static GameObject s_MouseTarget, s_DragTarget;
+        private static bool s_Dragging;
+        private static Vector3 s_PressPointer, s_LastPointer;
         private static string s_DataPath;
 
         /// <summary>Exceptions thrown by messages and coroutines (logged and swallowed, as Unity does).</summary>
@@ -56,7 +58,8 @@ namespace UnityEngine
             Time.s_Delta = Time.s_Unscaled = 0;
             Time.timeScale = 1f;
             SetScreen(1920, 1080);
-            s_MouseTarget = null;
+            s_MouseTarget = s_DragTarget = null;
+            s_Dragging = false;
             Exceptions.Clear();
             LastOpenedUrl = null;
             QuitCalled = false;
@@ -116,6 +119,7 @@ namespace UnityEngine
                 }
                 Broadcast("FixedUpdate");
                 MouseMessages();
+                DragMessages();
                 Broadcast("Update");
                 RunCoroutines(false);
                 Broadcast("LateUpdate");
@@ -511,6 +515,51 @@ namespace UnityEngine
                 GameObject target = s_MouseTarget;
                 s_MouseTarget = null;
                 if (!target.m_Destroyed) SendToObject(target, "OnMouseUp");
+            }
+        }
+
+        /// <summary>
+        /// The EventSystem's drags, when one is live: a press picks the last live object with an enabled Graphic and a
+        /// drag handler (no rects here, so a Graphic covers the screen); 10 px from the press it gets OnBeginDrag, then
+        /// OnDrag with each move's delta, and OnEndDrag on the release.
+        /// </summary>
+        private static void DragMessages()
+        {
+            Vector3 p = Input.mousePosition;
+            if (Input.s_Down)
+            {
+                s_Dragging = false;
+                s_PressPointer = p;
+                s_DragTarget = Object.FindObjectOfType<EventSystems.EventSystem>() == null ? null : s_Objects.LastOrDefault(g => IsLive(g)
+                    && g.m_Components.Any(c => c is UI.Graphic && c.m_EnabledLive) && g.m_Components.Any(c => c is EventSystems.IDragHandler));
+            }
+            else if (s_DragTarget != null && !s_DragTarget.m_Destroyed)
+            {
+                var data = new EventSystems.PointerEventData(Object.FindObjectOfType<EventSystems.EventSystem>()) { position = p, delta = p - s_LastPointer, pressPosition = s_PressPointer };
+                if (Input.s_Held && !s_Dragging && Vector2.Distance(p, s_PressPointer) >= 10)
+                {
+                    s_Dragging = true;
+                    SendToHandlers<EventSystems.IBeginDragHandler>(s_DragTarget, h => h.OnBeginDrag(data));
+                }
+                if (Input.s_Held && s_Dragging && data.delta != Vector2.zero) SendToHandlers<EventSystems.IDragHandler>(s_DragTarget, h => h.OnDrag(data));
+                if (Input.s_Up)
+                {
+                    if (s_Dragging) SendToHandlers<EventSystems.IEndDragHandler>(s_DragTarget, h => h.OnEndDrag(data));
+                    s_DragTarget = null;
+                }
+            }
+            s_LastPointer = p;
+        }
+
+        private static void SendToHandlers<T>(GameObject go, Action<T> call)
+        {
+            foreach (Component c in go.m_Components.ToArray())
+            {
+                if (c is T h && c.m_EnabledLive && !c.m_Destroyed)
+                {
+                    try { call(h); }
+                    catch (Exception e) { Report(e); }
+                }
             }
         }
 
