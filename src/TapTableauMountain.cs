@@ -53,6 +53,7 @@ public class TapTableauMountain : TapTableauWave
             int choose = Random.Range(0, allTap.Count);
             GameObject go = Instantiate(allTap[choose]);
             go.GetComponent<TapObjectMangrove>().touchedByTap = false;
+            go.GetComponent<TapObjectMangrove>().SetManager(this);
             if (go.GetComponent<TapObjectMangrove>().good)
             {
                 goodTapInTheWave.Add(go.GetComponent<TapObjectMangrove>());
