@@ -28,8 +28,7 @@ public class TapTableauJungle : TapTableauClass
 
     public override void changePanel()
     {
-        // PositionTaps and timerChangePannel must be at least as long as timerChangePannelBase,
-        // or indexing goes out of range.
+        // Both arrays must be at least as long as PositionTaps, or indexing goes out of range.
         for (int i = 0; i < timerChangePannelBase.Length; i++)
         {
             timerChangePannel[i] -= Time.deltaTime;
@@ -39,7 +38,8 @@ public class TapTableauJungle : TapTableauClass
                 int choose = Random.Range(0, allTap.Count);
                 o = Instantiate(allTap[choose]);
                 o.transform.position = new Vector3(PositionTaps[i].position.x, PositionTaps[i].position.y, PositionTaps[i].position.z - 0.2f);
-                // The bounds are floats, so the lifetime is not rounded (2.5 to 3.2 s by default).
+                // The int result of Random.Range divided by 100 is integer division, so the
+                // lifetime is a whole 2 or 3.
                 o.transform.GetComponentInChildren<TapOkay>().timerDestruction = (Random.Range(minDestroy, maxDestroy))/100;
                 timerChangePannelBase[i] = o.GetComponentInChildren<TapOkay>().timerDestruction + (Random.Range(minChangePannel, maxChangePannel))/100;
                 timerChangePannel[i] = timerChangePannelBase[i];
