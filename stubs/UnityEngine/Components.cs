@@ -18,7 +18,6 @@ namespace UnityEngine
         public bool orthographic = true;
         public float orthographicSize = 5f;
         public float aspect => (float)Screen.width / Screen.height;
-        public int pixelWidth => Screen.width;
         public int pixelHeight => Screen.height;
         /// <summary>The first enabled camera on an active object tagged MainCamera.</summary>
         public static Camera main
@@ -124,13 +123,10 @@ namespace UnityEngine
 
         public bool IsTriggerSet(string name) => m_Params.TryGetValue(name, out object v) && v is bool b && b && Triggers.Contains(name);
         public void SetTrigger(string name) { m_Params[name] = true; Triggers.Add(name); }
-        public void ResetTrigger(string name) { m_Params[name] = false; }
         public void SetBool(string name, bool value) => m_Params[name] = value;
         public bool GetBool(string name) => m_Params.TryGetValue(name, out object v) && v is bool b && b;
         public void SetFloat(string name, float value) => m_Params[name] = value;
         public float GetFloat(string name) => m_Params.TryGetValue(name, out object v) && v is float f ? f : 0f;
-        public void SetInteger(string name, int value) => m_Params[name] = value;
-        public int GetInteger(string name) => m_Params.TryGetValue(name, out object v) && v is int i ? i : 0;
         public void Play(string stateName) => LastPlayedState = stateName;
     }
 
@@ -173,7 +169,6 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f;
         public bool loop, mute, playOnAwake = true;
         private bool m_Playing, m_Paused;
         /// <summary>Host side: every clip played (Play and PlayOneShot), in order.</summary>

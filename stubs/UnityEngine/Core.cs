@@ -21,7 +21,6 @@ namespace UnityEngine
             set { if (this is Component c) c.gameObject.m_Name = value; else m_Name = value; }
         }
         public HideFlags hideFlags { get; set; }
-        public int GetInstanceID() => RuntimeHelpers.GetHashCode(this);
 
         internal static bool IsNull(Object o) => ReferenceEquals(o, null) || o.m_Destroyed;
         internal Object ShallowCopy() => (Object)MemberwiseClone();
@@ -167,7 +166,6 @@ namespace UnityEngine
                 if (m_GameObject != null) EngineHost.Sync(m_GameObject);
             }
         }
-        public bool isActiveAndEnabled => m_EnabledLive;
     }
 
     public class MonoBehaviour : Behaviour
@@ -201,10 +199,7 @@ namespace UnityEngine
 
         internal Transform() { }
 
-        public Vector3 localPosition { get => m_LocalPosition; set => m_LocalPosition = value; }
-        public Quaternion localRotation { get => m_LocalRotation; set => m_LocalRotation = value; }
         public Vector3 localScale { get => m_LocalScale; set => m_LocalScale = value; }
-        public Vector3 localEulerAngles { get => m_LocalRotation.eulerAngles; set => m_LocalRotation = Quaternion.Euler(value); }
         public Vector3 position
         {
             get => m_Parent == null ? m_LocalPosition : m_Parent.TransformPoint(m_LocalPosition);
@@ -299,6 +294,5 @@ namespace UnityEngine
     {
         public bool isDone { get; internal set; }
         public float progress => isDone ? 1f : 0f;
-        public bool allowSceneActivation { get; set; } = true;
     }
 }

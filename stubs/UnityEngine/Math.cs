@@ -124,8 +124,6 @@ namespace UnityEngine
         public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
         public Color(float r, float g, float b) : this(r, g, b, 1f) { }
         public static Color white => new Color(1, 1, 1, 1);
-        public static Color black => new Color(0, 0, 0, 1);
-        public static Color red => new Color(1, 0, 0, 1);
         public static Color green => new Color(0, 1, 0, 1);
         public static Color blue => new Color(0, 0, 1, 1);
         public static Color clear => new Color(0, 0, 0, 0);
@@ -154,13 +152,10 @@ namespace UnityEngine
     public static class Mathf
     {
         public const float PI = (float)Math.PI;
-        public const float Deg2Rad = PI / 180f;
         public const float Rad2Deg = 180f / PI;
         public const float Infinity = float.PositiveInfinity;
         public static float Floor(float f) => (float)Math.Floor(f);
-        public static int FloorToInt(float f) => (int)Math.Floor(f);
         public static float Round(float f) => (float)Math.Round(f, MidpointRounding.ToEven);
-        public static int RoundToInt(float f) => (int)Math.Round(f, MidpointRounding.ToEven);
         public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
         public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
         public static float Clamp01(float v) => Clamp(v, 0f, 1f);
@@ -174,7 +169,6 @@ namespace UnityEngine
         public static float Cos(float f) => (float)Math.Cos(f);
         public static float Sqrt(float f) => (float)Math.Sqrt(f);
         public static float Pow(float f, float p) => (float)Math.Pow(f, p);
-        public static bool Approximately(float a, float b) => Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), 1.1e-44f * 8);
     }
 
     public static class Random

@@ -11,11 +11,7 @@ namespace UnityEngine
     {
         internal static float s_Delta, s_Unscaled;
         public static float deltaTime => s_Delta;
-        public static float unscaledDeltaTime => s_Unscaled;
-        public static float fixedDeltaTime => s_Delta;
         public static float time => (float)EngineHost.s_Time;
-        public static float unscaledTime => (float)EngineHost.s_UnscaledTime;
-        public static int frameCount => EngineHost.s_Frame;
         public static float timeScale { get; set; } = 1f;
     }
 
@@ -38,7 +34,7 @@ namespace UnityEngine
         internal static Vector3 s_Pointer;
         internal static bool s_Held, s_WasHeld, s_Down, s_Up;
         internal static readonly HashSet<KeyCode> s_Keys = new HashSet<KeyCode>(), s_WasKeys = new HashSet<KeyCode>(),
-            s_KeysDown = new HashSet<KeyCode>(), s_KeysUp = new HashSet<KeyCode>();
+            s_KeysDown = new HashSet<KeyCode>();
 
         public static Vector3 mousePosition => s_Pointer;
         public static bool GetMouseButton(int button) => button == 0 && s_Held;
@@ -46,7 +42,6 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button) => button == 0 && s_Up;
         public static bool GetKey(KeyCode key) => s_Keys.Contains(key);
         public static bool GetKeyDown(KeyCode key) => s_KeysDown.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => s_KeysUp.Contains(key);
 
         internal static void NextFrame()
         {
@@ -54,14 +49,13 @@ namespace UnityEngine
             s_Up = !s_Held && s_WasHeld;
             s_WasHeld = s_Held;
             s_KeysDown.Clear(); s_KeysDown.UnionWith(s_Keys.Except(s_WasKeys));
-            s_KeysUp.Clear(); s_KeysUp.UnionWith(s_WasKeys.Except(s_Keys));
             s_WasKeys.Clear(); s_WasKeys.UnionWith(s_Keys);
         }
         internal static void Clear()
         {
             s_Pointer = Vector3.zero;
             s_Held = s_WasHeld = s_Down = s_Up = false;
-            s_Keys.Clear(); s_WasKeys.Clear(); s_KeysDown.Clear(); s_KeysUp.Clear();
+            s_Keys.Clear(); s_WasKeys.Clear(); s_KeysDown.Clear();
         }
     }
 
@@ -78,7 +72,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message);
-        public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
         public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
         public static void LogException(Exception exception) => Console.Error.WriteLine(exception);
     }
@@ -117,8 +110,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { Remove(key); Data.ints[key] = value; Save(); }
         public static void SetFloat(string key, float value) { Remove(key); Data.floats[key] = value; Save(); }
         public static void SetString(string key, string value) { Remove(key); Data.strings[key] = value; Save(); }
-        public static void DeleteKey(string key) { Remove(key); Save(); }
-        public static void DeleteAll() { s_Store = new Store(); s_LoadedFrom = EngineHost.DataPath; Save(); }
         public static void Save()
         {
             Directory.CreateDirectory(EngineHost.DataPath);

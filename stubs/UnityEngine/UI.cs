@@ -13,7 +13,6 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         internal List<Delegate> m_Calls = new List<Delegate>();
-        public void RemoveAllListeners() => m_Calls.Clear();
         /// <summary>A copy with the same listeners, for Instantiate.</summary>
         internal UnityEventBase CloneEvent()
         {
@@ -26,21 +25,18 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => m_Calls.Add(call);
-        public void RemoveListener(UnityAction call) => m_Calls.Remove(call);
         public void Invoke() { foreach (UnityAction a in m_Calls.ToArray()) a(); }
     }
     [Serializable]
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => m_Calls.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => m_Calls.Remove(call);
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in m_Calls.ToArray()) a(arg0); }
     }
     [Serializable]
     public class UnityEvent<T0, T1> : UnityEventBase
     {
         public void AddListener(UnityAction<T0, T1> call) => m_Calls.Add(call);
-        public void RemoveListener(UnityAction<T0, T1> call) => m_Calls.Remove(call);
         public void Invoke(T0 arg0, T1 arg1) { foreach (UnityAction<T0, T1> a in m_Calls.ToArray()) a(arg0, arg1); }
     }
 }
@@ -82,16 +78,12 @@ namespace UnityEngine.UI
     public class Image : MaskableGraphic
     {
         public Sprite sprite;
-        public float fillAmount = 1f;
     }
     public class Selectable : UIBehaviour
     {
-        public bool interactable = true;
     }
     public class Button : Selectable
     {
-        [Serializable] public class ButtonClickedEvent : UnityEvent { }
-        public ButtonClickedEvent onClick = new ButtonClickedEvent();
     }
     public class Toggle : Selectable
     {
