@@ -5,17 +5,10 @@ namespace UnityEngine
 {
     public class Sprite : Object { }
     public class AudioClip : Object { }
-    public class TextAsset : Object
-    {
-        public TextAsset() { }
-        public TextAsset(string text) { this.text = text; }
-        public string text { get; }
-    }
 
     /// <summary>Orthographic, looking along +z.</summary>
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5f;
         public float aspect => (float)Screen.width / Screen.height;
         public int pixelHeight => Screen.height;
@@ -57,7 +50,7 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
+        public bool flipX;
     }
 
     public class Collider : Component { public bool enabled = true; }
@@ -79,13 +72,10 @@ namespace UnityEngine
     {
         public Vector3 origin, direction;
         public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-        public Vector3 GetPoint(float distance) => origin + direction * distance;
     }
     public struct RaycastHit
     {
         internal Collider m_Collider;
-        public Vector3 point;
-        public float distance;
         public Collider collider => m_Collider;
         public Transform transform => m_Collider == null ? null : m_Collider.transform;
     }
@@ -97,12 +87,11 @@ namespace UnityEngine
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
         {
             hitInfo = default;
-            Component c = EngineHost.RayTest(ray, maxDistance, false, out float d);
+            Component c = EngineHost.RayTest(ray, maxDistance, false, out _);
             if (c == null) return false;
-            hitInfo = new RaycastHit { m_Collider = (Collider)c, distance = d, point = ray.GetPoint(d) };
+            hitInfo = new RaycastHit { m_Collider = (Collider)c };
             return true;
         }
-        public static bool Linecast(Vector3 start, Vector3 end) => Linecast(start, end, out _);
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo)
         {
             return Raycast(new Ray(start, end - start), out hitInfo, Vector3.Distance(start, end));
@@ -118,8 +107,6 @@ namespace UnityEngine
         internal Dictionary<string, object> m_Params = new Dictionary<string, object>();
         /// <summary>Host side: every trigger set, in order.</summary>
         public List<string> Triggers = new List<string>();
-        /// <summary>Host side: the last state given to Play.</summary>
-        public string LastPlayedState;
 
         public bool IsTriggerSet(string name) => m_Params.TryGetValue(name, out object v) && v is bool b && b && Triggers.Contains(name);
         public void SetTrigger(string name) { m_Params[name] = true; Triggers.Add(name); }
@@ -127,7 +114,6 @@ namespace UnityEngine
         public bool GetBool(string name) => m_Params.TryGetValue(name, out object v) && v is bool b && b;
         public void SetFloat(string name, float value) => m_Params[name] = value;
         public float GetFloat(string name) => m_Params.TryGetValue(name, out object v) && v is float f ? f : 0f;
-        public void Play(string stateName) => LastPlayedState = stateName;
     }
 
     public class StateMachineBehaviour : ScriptableObject
@@ -139,7 +125,6 @@ namespace UnityEngine
 
     public class AnimationState
     {
-        public string name;
         public float speed = 1f;
     }
     public class Animation : Behaviour
@@ -149,7 +134,7 @@ namespace UnityEngine
         {
             get
             {
-                if (!m_States.TryGetValue(name, out AnimationState s)) m_States[name] = s = new AnimationState { name = name };
+                if (!m_States.TryGetValue(name, out AnimationState s)) m_States[name] = s = new AnimationState();
                 return s;
             }
         }
@@ -169,7 +154,7 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool loop, mute, playOnAwake = true;
+        public bool playOnAwake = true;
         private bool m_Playing, m_Paused;
         /// <summary>Host side: every clip played (Play and PlayOneShot), in order.</summary>
         public List<AudioClip> PlayedClips = new List<AudioClip>();
@@ -180,7 +165,6 @@ namespace UnityEngine
         public void Pause() { if (m_Playing) { m_Playing = false; m_Paused = true; } }
         public void UnPause() { if (m_Paused) { m_Playing = true; m_Paused = false; } }
         public void PlayOneShot(AudioClip clip) => PlayedClips.Add(clip);
-        public void PlayOneShot(AudioClip clip, float volumeScale) => PlayedClips.Add(clip);
         private void OnEnable() { if (playOnAwake && clip != null && !m_Playing) Play(); }
         private void OnDisable() { m_Playing = false; }
     }

@@ -7,9 +7,6 @@ using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
-    [Flags]
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
-
     public class Object
     {
         internal string m_Name = "";
@@ -20,7 +17,6 @@ namespace UnityEngine
             get { return this is Component c ? c.gameObject.m_Name : m_Name; }
             set { if (this is Component c) c.gameObject.m_Name = value; else m_Name = value; }
         }
-        public HideFlags hideFlags { get; set; }
 
         internal static bool IsNull(Object o) => ReferenceEquals(o, null) || o.m_Destroyed;
         internal Object ShallowCopy() => (Object)MemberwiseClone();
@@ -47,8 +43,9 @@ namespace UnityEngine
         {
             foreach (GameObject go in EngineHost.s_Objects.ToArray())
             {
-                if (go is T g && EngineHost.IsLive(go)) return g;
-                if (EngineHost.IsLive(go)) foreach (Component c in go.m_Components) if (c is T t) return t;
+                if (!EngineHost.IsLive(go)) continue;
+                if (go is T g) return g;
+                foreach (Component c in go.m_Components) if (c is T t) return t;
             }
             return null;
         }
@@ -61,12 +58,7 @@ namespace UnityEngine
         internal bool m_ActiveSelf = true, m_Prefab, m_Kept;
         internal string m_Tag = "Untagged";
 
-        public GameObject() : this("New Game Object", false) { }
         public GameObject(string name) : this(name, false) { }
-        public GameObject(string name, params Type[] components) : this(name, false)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
         internal GameObject(string name, bool prefab)
         {
             m_Name = name;
@@ -79,7 +71,6 @@ namespace UnityEngine
         public Transform transform => m_Transform;
         public GameObject gameObject => this;
         public string tag { get => m_Tag; set => m_Tag = value; }
-        public bool CompareTag(string tag) => m_Tag == tag;
         public bool activeSelf => m_ActiveSelf;
         public bool activeInHierarchy => m_ActiveSelf && (m_Transform.m_Parent == null || m_Transform.m_Parent.m_GameObject.activeInHierarchy);
 
@@ -100,7 +91,6 @@ namespace UnityEngine
             foreach (Component c in m_Components) if (type.IsInstanceOfType(c) && !c.m_Destroyed) return c;
             return null;
         }
-        public T[] GetComponents<T>() => m_Components.Where(c => c is T && !c.m_Destroyed).Cast<T>().ToArray();
         /// <summary>Self first, then the active children depth first.</summary>
         public T GetComponentInChildren<T>()
         {
@@ -146,10 +136,8 @@ namespace UnityEngine
         public GameObject gameObject => m_GameObject;
         public Transform transform => m_GameObject.m_Transform;
         public string tag { get => m_GameObject.tag; set => m_GameObject.tag = value; }
-        public bool CompareTag(string tag) => m_GameObject.CompareTag(tag);
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
         public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
-        public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
         public T GetComponentInChildren<T>() => m_GameObject.GetComponentInChildren<T>();
     }
 
@@ -173,12 +161,8 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) => EngineHost.StartCoroutine(this, routine);
         public Coroutine StartCoroutine(string methodName)
         {
-            for (Type t = GetType(); t != null; t = t.BaseType)
-            {
-                var m = t.GetMethod(methodName, System.Reflection.BindingFlags.DeclaredOnly | System.Reflection.BindingFlags.Instance
-                    | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-                if (m != null) return StartCoroutine((IEnumerator)m.Invoke(this, null));
-            }
+            var m = EngineHost.FindMessage(GetType(), methodName);
+            if (m != null) return StartCoroutine((IEnumerator)m.Invoke(this, null));
             Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
             return null;
         }
@@ -186,7 +170,6 @@ namespace UnityEngine
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject, new() => new T();
     }
 
     public class Transform : Component, IEnumerable
@@ -243,12 +226,6 @@ namespace UnityEngine
         }
         public int childCount => m_Children.Count;
         public Transform GetChild(int index) => m_Children[index];
-        public Transform Find(string n)
-        {
-            Transform t = this;
-            foreach (string part in n.Split('/')) { t = t?.m_Children.FirstOrDefault(c => c.m_GameObject.m_Name == part); }
-            return t;
-        }
         public IEnumerator GetEnumerator() => m_Children.ToArray().GetEnumerator();
     }
 
@@ -261,16 +238,9 @@ namespace UnityEngine
         public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) : this(requiredComponent, requiredComponent2) { m_Type2 = requiredComponent3; }
     }
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public class HeaderAttribute : Attribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
-    [AttributeUsage(AttributeTargets.Field)]
-    public class TooltipAttribute : Attribute { public readonly string tooltip; public TooltipAttribute(string tooltip) { this.tooltip = tooltip; } }
-    [AttributeUsage(AttributeTargets.Field)]
-    public class RangeAttribute : Attribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
-    [AttributeUsage(AttributeTargets.Field)]
-    public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
 
     public class YieldInstruction { }
     public sealed class WaitForSeconds : YieldInstruction
@@ -293,6 +263,5 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress => isDone ? 1f : 0f;
     }
 }

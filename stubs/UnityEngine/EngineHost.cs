@@ -169,7 +169,7 @@ namespace UnityEngine
             Debug.LogException(e);
         }
 
-        private static MethodInfo FindMessage(Type type, string name)
+        internal static MethodInfo FindMessage(Type type, string name)
         {
             if (s_Messages.TryGetValue((type, name), out MethodInfo m)) return m;
             for (Type t = type; m == null && t != null && t != typeof(Component); t = t.BaseType)
@@ -306,7 +306,7 @@ namespace UnityEngine
 
         private static GameObject CopyTree(GameObject source, Dictionary<object, object> map)
         {
-            var copy = new GameObject(source.m_Name, true) { m_Tag = source.m_Tag, m_ActiveSelf = source.m_ActiveSelf, hideFlags = source.hideFlags };
+            var copy = new GameObject(source.m_Name, true) { m_Tag = source.m_Tag, m_ActiveSelf = source.m_ActiveSelf };
             map[source] = copy;
             map[source.transform] = copy.transform;
             copy.transform.m_LocalPosition = source.transform.m_LocalPosition;
@@ -458,10 +458,10 @@ namespace UnityEngine
             foreach (GameObject go in s_Objects.ToArray())
             {
                 if (!IsLive(go)) continue;
+                Vector3 s = go.transform.lossyScale, p = go.transform.position;
                 foreach (Component c in go.m_Components)
                 {
                     float t;
-                    Vector3 s = go.transform.lossyScale, p = go.transform.position;
                     if (c is BoxCollider bc && bc.enabled)
                     {
                         Vector3 center = p + Vector3.Scale(bc.center, s), half = Vector3.Scale(bc.size, s) * 0.5f;
@@ -535,7 +535,7 @@ namespace UnityEngine
             }
             else if (s_DragTarget != null && !s_DragTarget.m_Destroyed)
             {
-                var data = new EventSystems.PointerEventData(Object.FindObjectOfType<EventSystems.EventSystem>()) { position = p, delta = p - s_LastPointer, pressPosition = s_PressPointer };
+                var data = new EventSystems.PointerEventData(Object.FindObjectOfType<EventSystems.EventSystem>()) { position = p, delta = p - s_LastPointer };
                 if (Input.s_Held && !s_Dragging && Vector2.Distance(p, s_PressPointer) >= 10)
                 {
                     s_Dragging = true;

@@ -159,16 +159,10 @@ namespace UnityEngine
         public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
         public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
         public static float Clamp01(float v) => Clamp(v, 0f, 1f);
-        public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-        public static float Abs(float f) => Math.Abs(f);
         public static float Min(float a, float b) => a < b ? a : b;
         public static float Max(float a, float b) => a > b ? a : b;
         public static int Min(int a, int b) => a < b ? a : b;
         public static int Max(int a, int b) => a > b ? a : b;
-        public static float Sin(float f) => (float)Math.Sin(f);
-        public static float Cos(float f) => (float)Math.Cos(f);
-        public static float Sqrt(float f) => (float)Math.Sqrt(f);
-        public static float Pow(float f, float p) => (float)Math.Pow(f, p);
     }
 
     public static class Random
@@ -179,6 +173,5 @@ namespace UnityEngine
         public static int Range(int min, int max) => max <= min ? min : s_Random.Next(min, max);
         /// <summary>Both ends included.</summary>
         public static float Range(float min, float max) => min + (max - min) * (s_Random.Next(0, (1 << 24) + 1) / (float)(1 << 24));
-        public static float value => Range(0f, 1f);
     }
 }

@@ -82,7 +82,6 @@ namespace UnityEngine
         private class Store
         {
             public Dictionary<string, int> ints { get; set; } = new Dictionary<string, int>();
-            public Dictionary<string, float> floats { get; set; } = new Dictionary<string, float>();
             public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
         }
         private static Store s_Store;
@@ -101,14 +100,12 @@ namespace UnityEngine
                 return s_Store;
             }
         }
-        private static void Remove(string key) { Data.ints.Remove(key); Data.floats.Remove(key); Data.strings.Remove(key); }
+        private static void Remove(string key) { Data.ints.Remove(key); Data.strings.Remove(key); }
 
-        public static bool HasKey(string key) => Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key);
+        public static bool HasKey(string key) => Data.ints.ContainsKey(key) || Data.strings.ContainsKey(key);
         public static int GetInt(string key, int defaultValue = 0) => Data.ints.TryGetValue(key, out int v) ? v : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => Data.floats.TryGetValue(key, out float v) ? v : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Data.strings.TryGetValue(key, out string v) ? v : defaultValue;
         public static void SetInt(string key, int value) { Remove(key); Data.ints[key] = value; Save(); }
-        public static void SetFloat(string key, float value) { Remove(key); Data.floats[key] = value; Save(); }
         public static void SetString(string key, string value) { Remove(key); Data.strings[key] = value; Save(); }
         public static void Save()
         {
@@ -117,28 +114,25 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Reads AppContext.BaseDirectory/Resources/&lt;path&gt;.&lt;any extension&gt;; the same asset comes back for the same file.</summary>
+    /// <summary>Reads AppContext.BaseDirectory/Resources/&lt;path&gt;.&lt;any extension&gt; as a Sprite named after the file; the same sprite comes back for the same file.</summary>
     public static class Resources
     {
         private static readonly Dictionary<string, Object> s_Loaded = new Dictionary<string, Object>();
 
         public static T Load<T>(string path) where T : Object
         {
+            if (!typeof(T).IsAssignableFrom(typeof(Sprite))) return null;
             string dir = Path.Combine(AppContext.BaseDirectory, "Resources", Path.GetDirectoryName(path) ?? "");
             string name = Path.GetFileName(path);
             if (!Directory.Exists(dir)) return null;
             string file = Directory.GetFiles(dir).FirstOrDefault(f => !f.EndsWith(".meta")
                 && string.Equals(Path.GetFileNameWithoutExtension(f), name, StringComparison.OrdinalIgnoreCase));
             if (file == null) return null;
-            string key = typeof(T).FullName + "|" + file;
-            if (!s_Loaded.TryGetValue(key, out Object asset))
+            if (!s_Loaded.TryGetValue(file, out Object asset))
             {
-                if (typeof(T) == typeof(TextAsset)) asset = new TextAsset(File.ReadAllText(file));
-                else if (typeof(T).IsAssignableFrom(typeof(Sprite))) asset = new Sprite();
-                else if (typeof(T).GetConstructor(Type.EmptyTypes) != null) asset = (Object)Activator.CreateInstance(typeof(T));
-                else return null;
+                asset = new Sprite();
                 asset.name = Path.GetFileNameWithoutExtension(file);
-                s_Loaded[key] = asset;
+                s_Loaded[file] = asset;
             }
             return asset as T;
         }

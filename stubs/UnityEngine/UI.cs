@@ -55,7 +55,6 @@ namespace UnityEngine.EventSystems
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
-        public Vector2 pressPosition { get; set; }
     }
     public interface IEventSystemHandler { }
     public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
