@@ -195,20 +195,35 @@ public class MiniGameTests : GameTest
 
     // ---- poachers ----
 
-    [Fact]
-    public void PoachersSpawnFasterUntilTimeIsUp()
+    /// <summary>The poacher game with poachers that carry their script and a collider, walking to a goal 1 below the spots.</summary>
+    BraconierManager Poachers(float speed, float timer, Transform[] spots, Text end)
     {
+        MainCamera();
         var poacher = EngineHost.Prefab("Poacher");
         poacher.tag = "Poacher";
         poacher.AddComponent<SpriteRenderer>();
+        poacher.AddComponent<BoxCollider2D>();
+        poacher.AddComponent<ObjectBraconnier>().speed = speed;
+        var goal = Obj("Goal").transform;
+        goal.position = new Vector3(0, -1, 0);
+        var m = Game<BraconierManager>("braconnier", 0, new float[] { 3, 2, 1 }, "Braconiers", new[] { poacher }, "Positions", spots, "posToGo", goal,
+            "timer", timer, "scoreEnd", end);
+        Launch(m);
+        return m;
+    }
+
+    static void TapOn(GameObject go) => Tap(Camera.main.WorldToScreenPoint(go.transform.position));
+
+    [Fact]
+    public void PoachersSpawnFasterUntilTimeIsUp()
+    {
         var spots = Enumerable.Range(0, 5).Select(i => Obj("Spot").transform).ToArray();
         for (int i = 0; i < 5; i++)
         {
-            spots[i].position = new Vector3(i, 0, 0);
+            spots[i].position = new Vector3(i, 3, 0);
         }
         Text end = Txt();
-        var m = Game<BraconierManager>("braconnier", 0, new float[] { 3, 2, 1 }, "Braconiers", new[] { poacher }, "Positions", spots, "timer", 20f, "scoreEnd", end);
-        Launch(m);
+        var m = Poachers(0, 20, spots, end);
         var gaps = new List<int>();
         int count = 0, last = 0;
         for (int f = 1; f <= 195; f++)
@@ -223,37 +238,52 @@ public class MiniGameTests : GameTest
         }
         Assert.True(gaps.Count > 9 && gaps.Last() < gaps[1]);
         Assert.All(Tagged("Poacher"), p => Assert.Equal(p.transform.position.x > 2, p.GetComponent<SpriteRenderer>().flipX));
-        m.scoreChange(2);
-        m.errorChange(1);
-        EngineHost.Frame(0.1f);
-        Assert.Equal("2 points", scoreText.text);
+        TapOn(Tagged("Poacher")[0]);
+        Assert.Equal(count - 1, Tagged("Poacher").Length);
+        Assert.Equal("1 points", scoreText.text);
         Assert.Equal("Score: 1 points", end.text);
         Assert.False(m.inEndScreenShow);
 
         EngineHost.Frames(10, 0.1f);
         Assert.True(m.inEndScreenShow && hud.IsTriggerSet("ShowEnd"));
-        Assert.Equal(2, StarCount);
-        Assert.Equal(1, PlayerSave.Instance.D_StarsGet("braconnier", 0));
-        Assert.Equal(2, PlayerSave.Instance.D_ActionHightScoreGet("braconnier"));
+        Assert.Equal(3, StarCount);
+        Assert.Equal(1, PlayerSave.Instance.D_ActionHightScoreGet("braconnier"));
         count = Tagged("Poacher").Length;
+        TapOn(Tagged("Poacher")[0]);
         EngineHost.Frames(50, 0.1f);
         Assert.Equal(count, Tagged("Poacher").Length);
+        Assert.Equal(1, m.score);
     }
 
+    // Six poachers spawn from one spot and each reaches the goal 0.4 s after it appears, unless it is tapped first.
     [Theory]
-    [InlineData(0, 0, 3, false)]
-    [InlineData(9, 5, 0, true)]
-    public void PoachersAreRatedByErrorsNotScore(int score, int errors, int starCount, bool failed)
+    [InlineData(6, 3, false)]
+    [InlineData(3, 0, true)]
+    public void PoachersAreRatedByErrorsNotScore(int tapped, int starCount, bool failed)
     {
-        var m = Game<BraconierManager>("braconnier", 0, new float[] { 3, 2, 1 }, "timer", 0.05f, "scoreEnd", Txt());
-        Launch(m);
-        m.scoreChange(score);
-        m.errorChange(errors);
-        EngineHost.Frames(5);
+        var spot = Obj("Spot").transform;
+        var m = Poachers(2, 12.5f, new[] { spot }, Txt());
+        var seen = new HashSet<GameObject>();
+        while (!m.inEndScreenShow)
+        {
+            EngineHost.Frame(0.1f);
+            foreach (GameObject p in Tagged("Poacher"))
+            {
+                if (seen.Add(p) && seen.Count <= tapped)
+                {
+                    TapOn(p);
+                }
+            }
+        }
+        Assert.Equal(6, seen.Count);
+        Assert.Empty(Tagged("Poacher"));
+        Assert.Equal(tapped, m.score);
+        Assert.Equal(6 - tapped, EngineHost.GetField<int>(m, "errors"));
         Assert.Equal(starCount, StarCount);
         Assert.Equal(failed ? "Too bad!" : "", BannerText.text);
         Assert.Equal(new[] { failed ? fail : fanfare }, m.source.PlayedClips);
         Assert.Equal(PlayerSave.LastGameType.Action, PlayerSave.Instance.LastGame);
+        Assert.Equal(tapped, PlayerSave.Instance.D_ActionHightScoreGet("braconnier"));
     }
 
     // ---- quiz ----
