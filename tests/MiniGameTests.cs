@@ -134,6 +134,7 @@ public class MiniGameTests : GameTest
         Assert.True(m.inEndScreenShow && hud.IsTriggerSet("ShowEnd"));
         Assert.Equal(score, StarCount);
         Assert.Equal(text, BannerText.text);
+        Assert.Equal(score == 0 ? "banner_purple" : null, banner.GetComponent<Image>().sprite?.name);
         Assert.Equal(allStars, sticker != null);
         Assert.Equal(new[] { fail, score > 0 ? fanfare : fail }, m.source.PlayedClips);
 
