@@ -12,7 +12,7 @@ namespace UnityEngine.Purchasing
 
     public enum PurchaseFailureReason { PaymentDeclined }
 
-    public enum InitializationFailureReason { NoProductsAvailable }
+    public enum InitializationFailureReason { }
 
     public interface IPurchasingModule
     {
@@ -142,11 +142,6 @@ namespace UnityEngine.Purchasing
         /// </summary>
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
-            if (builder.productIds.Count == 0)
-            {
-                listener.OnInitializeFailed(InitializationFailureReason.NoProductsAvailable);
-                return;
-            }
             StandaloneStore store = new StandaloneStore(listener, builder.productIds);
             listener.OnInitialized(store, store);
         }

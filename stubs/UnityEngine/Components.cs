@@ -54,19 +54,14 @@ namespace UnityEngine
     }
 
     public class Collider : Component { public bool enabled = true; }
-    /// <summary>Axis aligned; center and size are scaled by the lossy scale.</summary>
+    /// <summary>Axis aligned, centred on its object; size is scaled by the lossy scale.</summary>
     public class BoxCollider : Collider
     {
-        public Vector3 center;
         public Vector3 size = Vector3.one;
     }
     public class Collider2D : Behaviour { }
-    /// <summary>A rectangle in x and y at its object's z; only the pointer's mouse messages see it.</summary>
-    public class BoxCollider2D : Collider2D
-    {
-        public Vector2 offset;
-        public Vector2 size = Vector2.one;
-    }
+    /// <summary>A unit square in x and y, scaled by the lossy scale, at its object's z; only the pointer's mouse messages see it.</summary>
+    public class BoxCollider2D : Collider2D { }
 
     public struct Ray
     {
@@ -144,28 +139,22 @@ namespace UnityEngine
     {
         /// <summary>Host side: particles emitted so far.</summary>
         public int EmittedCount;
-        public bool isPlaying { get; private set; }
         public void Emit(int count) => EmittedCount += count;
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
     }
 
     /// <summary>Plays nothing; keeps its state and the clips asked for.</summary>
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
-        public bool playOnAwake = true;
         private bool m_Playing, m_Paused;
-        /// <summary>Host side: every clip played (Play and PlayOneShot), in order.</summary>
+        /// <summary>Host side: every clip played with PlayOneShot, in order.</summary>
         public List<AudioClip> PlayedClips = new List<AudioClip>();
 
         public bool isPlaying => m_Playing;
-        public void Play() { m_Playing = true; m_Paused = false; PlayedClips.Add(clip); }
+        public void Play() { m_Playing = true; m_Paused = false; }
         public void Stop() { m_Playing = false; m_Paused = false; }
         public void Pause() { if (m_Playing) { m_Playing = false; m_Paused = true; } }
         public void UnPause() { if (m_Paused) { m_Playing = true; m_Paused = false; } }
         public void PlayOneShot(AudioClip clip) => PlayedClips.Add(clip);
-        private void OnEnable() { if (playOnAwake && clip != null && !m_Playing) Play(); }
         private void OnDisable() { m_Playing = false; }
     }
 }

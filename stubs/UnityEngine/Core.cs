@@ -19,7 +19,6 @@ namespace UnityEngine
         }
 
         internal static bool IsNull(Object o) => ReferenceEquals(o, null) || o.m_Destroyed;
-        internal Object ShallowCopy() => (Object)MemberwiseClone();
 
         // Unity's null rule: a destroyed object equals null and is false.
         public static bool operator ==(Object x, Object y) => IsNull(x) ? IsNull(y) : !IsNull(y) && ReferenceEquals(x, y);
@@ -31,7 +30,6 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object => (T)EngineHost.Clone(original, null, false);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)EngineHost.Clone(original, parent, false);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)EngineHost.Clone(original, parent, worldPositionStays);
         /// <summary>Destroyed at the end of the frame.</summary>
         public static void Destroy(Object obj) => EngineHost.DestroyLater(obj);
         public static void DontDestroyOnLoad(Object target)
@@ -110,10 +108,7 @@ namespace UnityEngine
         {
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type need in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-                {
-                    if (need != null && !need.IsAbstract && GetComponent(need) == null) AddComponent(need);
-                }
+                if (!r.m_Type0.IsAbstract && GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
             }
             var c = (Component)Activator.CreateInstance(type, true);
             c.m_GameObject = this;
@@ -137,7 +132,6 @@ namespace UnityEngine
         public Transform transform => m_GameObject.m_Transform;
         public string tag { get => m_GameObject.tag; set => m_GameObject.tag = value; }
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
         public T GetComponentInChildren<T>() => m_GameObject.GetComponentInChildren<T>();
     }
 
@@ -232,10 +226,8 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
     public sealed class RequireComponent : Attribute
     {
-        internal Type m_Type0, m_Type1, m_Type2;
+        internal Type m_Type0;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent) { m_Type1 = requiredComponent2; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) : this(requiredComponent, requiredComponent2) { m_Type2 = requiredComponent3; }
     }
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }

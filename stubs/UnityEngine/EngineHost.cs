@@ -17,7 +17,7 @@ namespace UnityEngine
         private static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
         private static readonly Dictionary<(Type, string), MethodInfo> s_Messages = new Dictionary<(Type, string), MethodInfo>();
         internal static int s_Frame;
-        internal static double s_Time, s_UnscaledTime;
+        internal static double s_Time;
         private static bool s_InFrame, s_EndPhase;
         private static GameObject s_MouseTarget, s_DragTarget;
         private static bool s_Dragging;
@@ -54,22 +54,16 @@ namespace UnityEngine
             SceneManager.s_Active = sceneName;
             Input.Clear();
             s_Frame = 0;
-            s_Time = s_UnscaledTime = 0;
-            Time.s_Delta = Time.s_Unscaled = 0;
-            Time.timeScale = 1f;
-            SetScreen(1920, 1080);
+            s_Time = 0;
+            Time.s_Delta = 0;
+            Screen.width = 1920;
+            Screen.height = 1080;
             s_MouseTarget = s_DragTarget = null;
             s_Dragging = false;
             Exceptions.Clear();
             LastOpenedUrl = null;
             QuitCalled = false;
             PlayerPrefs.s_LoadedFrom = null;
-        }
-
-        public static void SetScreen(int width, int height)
-        {
-            Screen.width = width;
-            Screen.height = height;
         }
 
         public static void SetPointer(Vector3 screenPosition, bool held)
@@ -94,10 +88,8 @@ namespace UnityEngine
             s_Frame++;
             s_InFrame = true;
             s_EndPhase = false;
-            Time.s_Unscaled = deltaTime;
-            Time.s_Delta = deltaTime * Time.timeScale;
-            s_Time += Time.s_Delta;
-            s_UnscaledTime += deltaTime;
+            Time.s_Delta = deltaTime;
+            s_Time += deltaTime;
             Input.NextFrame();
             try
             {
@@ -275,9 +267,7 @@ namespace UnityEngine
         /// <summary>Deep copy of the hierarchy; references inside it point at the copies.</summary>
         internal static Object Clone(Object original, Transform parent, bool worldPositionStays)
         {
-            if (Object.IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject source = original as GameObject ?? (original as Component)?.m_GameObject;
-            if (source == null) return original.ShallowCopy();
+            GameObject source = original as GameObject ?? ((Component)original).m_GameObject;
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             GameObject copy = CopyTree(source, map);
             foreach (var pair in map.ToArray())
@@ -363,12 +353,6 @@ namespace UnityEngine
                 var l = (IList)Activator.CreateInstance(type);
                 foreach (object x in (IList)v) l.Add(CopyValue(x, map));
                 return l;
-            }
-            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Dictionary<,>))
-            {
-                var d = (IDictionary)Activator.CreateInstance(type);
-                foreach (DictionaryEntry kv in (IDictionary)v) d[kv.Key] = kv.Value;
-                return d;
             }
             return v;
         }
@@ -464,7 +448,7 @@ namespace UnityEngine
                     float t;
                     if (c is BoxCollider bc && bc.enabled)
                     {
-                        Vector3 center = p + Vector3.Scale(bc.center, s), half = Vector3.Scale(bc.size, s) * 0.5f;
+                        Vector3 center = p, half = Vector3.Scale(bc.size, s) * 0.5f;
                         float enter = 0, exit = float.PositiveInfinity;
                         if (!Slab(o.x, d.x, center.x, half.x, ref enter, ref exit) || !Slab(o.y, d.y, center.y, half.y, ref enter, ref exit)
                             || !Slab(o.z, d.z, center.z, half.z, ref enter, ref exit) || enter > exit) continue;
@@ -473,7 +457,7 @@ namespace UnityEngine
                     else if (with2D && c is BoxCollider2D b2 && b2.m_EnabledLive)
                     {
                         float enter = 0, exit = float.PositiveInfinity;
-                        Vector3 center = p + Vector3.Scale(b2.offset, s), half = Vector3.Scale(b2.size, s) * 0.5f;
+                        Vector3 center = p, half = s * 0.5f;
                         if (d.z != 0)
                         {
                             float tz = (p.z - o.z) / d.z;
@@ -535,13 +519,13 @@ namespace UnityEngine
             }
             else if (s_DragTarget != null && !s_DragTarget.m_Destroyed)
             {
-                var data = new EventSystems.PointerEventData(Object.FindObjectOfType<EventSystems.EventSystem>()) { position = p, delta = p - s_LastPointer };
+                var data = new EventSystems.PointerEventData(Object.FindObjectOfType<EventSystems.EventSystem>()) { delta = p - s_LastPointer };
                 if (Input.s_Held && !s_Dragging && Vector2.Distance(p, s_PressPointer) >= 10)
                 {
                     s_Dragging = true;
                     SendToHandlers<EventSystems.IBeginDragHandler>(s_DragTarget, h => h.OnBeginDrag(data));
                 }
-                if (Input.s_Held && s_Dragging && data.delta != Vector2.zero) SendToHandlers<EventSystems.IDragHandler>(s_DragTarget, h => h.OnDrag(data));
+                if (Input.s_Held && s_Dragging && data.delta.magnitude > 0) SendToHandlers<EventSystems.IDragHandler>(s_DragTarget, h => h.OnDrag(data));
                 if (Input.s_Up)
                 {
                     if (s_Dragging) SendToHandlers<EventSystems.IEndDragHandler>(s_DragTarget, h => h.OnEndDrag(data));

@@ -11,15 +11,7 @@ namespace UnityEngine
         public static Vector2 one => new Vector2(1, 1);
         public float magnitude => (float)Math.Sqrt(x * x + y * y);
         public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
-        public static Vector2 Lerp(Vector2 a, Vector2 b, float t) => a + (b - a) * Mathf.Clamp01(t);
-        public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
         public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
-        public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
-        public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
-        public static Vector2 operator *(float d, Vector2 a) => new Vector2(a.x * d, a.y * d);
-        public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
-        public static bool operator ==(Vector2 a, Vector2 b) => (a - b).magnitude < 1e-5f;
-        public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
         public override bool Equals(object o) => o is Vector2 v && v.x == x && v.y == y;
@@ -34,15 +26,11 @@ namespace UnityEngine
         public Vector3(float x, float y) { this.x = x; this.y = y; z = 0; }
         public static Vector3 zero => new Vector3(0, 0, 0);
         public static Vector3 one => new Vector3(1, 1, 1);
-        public static Vector3 up => new Vector3(0, 1, 0);
         public static Vector3 right => new Vector3(1, 0, 0);
         public static Vector3 forward => new Vector3(0, 0, 1);
         public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
-        public float sqrMagnitude => x * x + y * y + z * z;
         public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
         public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
-        public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
-        public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t) => a + (b - a) * t;
         public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
         public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
         {
@@ -53,12 +41,8 @@ namespace UnityEngine
         }
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-        public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-        public static Vector3 operator *(float d, Vector3 a) => new Vector3(a.x * d, a.y * d, a.z * d);
         public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
-        public static bool operator ==(Vector3 a, Vector3 b) => (a - b).sqrMagnitude < 1e-10f;
-        public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
         public override bool Equals(object o) => o is Vector3 v && v.x == x && v.y == y && v.z == z;
         public override int GetHashCode() => HashCode.Combine(x, y, z);
         public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
@@ -122,18 +106,10 @@ namespace UnityEngine
     {
         public float r, g, b, a;
         public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-        public Color(float r, float g, float b) : this(r, g, b, 1f) { }
         public static Color white => new Color(1, 1, 1, 1);
         public static Color green => new Color(0, 1, 0, 1);
         public static Color blue => new Color(0, 0, 1, 1);
         public static Color clear => new Color(0, 0, 0, 0);
-        public static Color Lerp(Color x, Color y, float t)
-        {
-            t = Mathf.Clamp01(t);
-            return new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t);
-        }
-        public static bool operator ==(Color x, Color y) => x.Equals(y);
-        public static bool operator !=(Color x, Color y) => !x.Equals(y);
         public override bool Equals(object o) => o is Color c && c.r == r && c.g == g && c.b == b && c.a == a;
         public override int GetHashCode() => HashCode.Combine(r, g, b, a);
         public override string ToString() => $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})";
@@ -144,8 +120,6 @@ namespace UnityEngine
         public byte r, g, b, a;
         public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
         public static implicit operator Color(Color32 c) => new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
-        public static implicit operator Color32(Color c) => new Color32(B(c.r), B(c.g), B(c.b), B(c.a));
-        private static byte B(float f) => (byte)Math.Round(Mathf.Clamp01(f) * 255f);
         public override string ToString() => $"RGBA({r}, {g}, {b}, {a})";
     }
 
@@ -157,7 +131,6 @@ namespace UnityEngine
         public static float Floor(float f) => (float)Math.Floor(f);
         public static float Round(float f) => (float)Math.Round(f, MidpointRounding.ToEven);
         public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
-        public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
         public static float Clamp01(float v) => Clamp(v, 0f, 1f);
         public static float Min(float a, float b) => a < b ? a : b;
         public static float Max(float a, float b) => a > b ? a : b;

@@ -9,10 +9,8 @@ namespace UnityEngine
 {
     public static class Time
     {
-        internal static float s_Delta, s_Unscaled;
+        internal static float s_Delta;
         public static float deltaTime => s_Delta;
-        public static float time => (float)EngineHost.s_Time;
-        public static float timeScale { get; set; } = 1f;
     }
 
     public static class Screen
@@ -21,12 +19,7 @@ namespace UnityEngine
         public static int height { get; internal set; } = 1080;
     }
 
-    public enum KeyCode
-    {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        A = 97, D = 100, S = 115, W = 119,
-        UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276
-    }
+    public enum KeyCode { Escape = 27, D = 100 }
 
     /// <summary>Set by the host with EngineHost.SetPointer / SetKey; down and up hold for one frame.</summary>
     public static class Input
@@ -121,12 +114,8 @@ namespace UnityEngine
 
         public static T Load<T>(string path) where T : Object
         {
-            if (!typeof(T).IsAssignableFrom(typeof(Sprite))) return null;
-            string dir = Path.Combine(AppContext.BaseDirectory, "Resources", Path.GetDirectoryName(path) ?? "");
-            string name = Path.GetFileName(path);
-            if (!Directory.Exists(dir)) return null;
-            string file = Directory.GetFiles(dir).FirstOrDefault(f => !f.EndsWith(".meta")
-                && string.Equals(Path.GetFileNameWithoutExtension(f), name, StringComparison.OrdinalIgnoreCase));
+            string dir = Path.Combine(AppContext.BaseDirectory, "Resources", Path.GetDirectoryName(path));
+            string file = Directory.GetFiles(dir, Path.GetFileName(path) + ".*").FirstOrDefault();
             if (file == null) return null;
             if (!s_Loaded.TryGetValue(file, out Object asset))
             {
@@ -134,14 +123,14 @@ namespace UnityEngine
                 asset.name = Path.GetFileNameWithoutExtension(file);
                 s_Loaded[file] = asset;
             }
-            return asset as T;
+            return (T)asset;
         }
     }
 }
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single = 0, Additive = 1 }
+    public enum LoadSceneMode { Single = 0 }
 
     public struct Scene
     {
