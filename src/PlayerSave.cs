@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using Newtonsoft.Json;
 using UnityEngine;
 
@@ -58,7 +57,7 @@ public class PlayerSave
             {
                 diamonds[area] = false;
                 stars[area] = new int[] { -1, -1, -1 };
-                hiddenObjects[area] = Enumerable.Repeat(-1, 10).ToArray();
+                hiddenObjects[area] = new int[] { -1, -1, -1, -1, -1, -1, -1, -1, -1, -1 };
                 unlockedCloth[area] = new bool[4];
                 actionHightScore[area] = -1;
                 reflexionHightScore[area] = -1;
@@ -112,7 +111,9 @@ public class PlayerSave
             List<Save> list = new List<Save>();
             if (Directory.Exists(Folder))
             {
-                foreach (string file in Directory.GetFiles(Folder, "*.json").OrderBy(f => f))
+                string[] files = Directory.GetFiles(Folder, "*.json");
+                System.Array.Sort(files);
+                foreach (string file in files)
                 {
                     list.Add(JsonConvert.DeserializeObject<Save>(File.ReadAllText(file)));
                 }
@@ -191,7 +192,15 @@ public class PlayerSave
     /// </summary>
     public int diamondsGet()
     {
-        return save.diamonds.Values.Count(d => d);
+        int count = 0;
+        foreach (bool diamond in save.diamonds.Values)
+        {
+            if (diamond)
+            {
+                count++;
+            }
+        }
+        return count;
     }
 
     public bool diamondsGet(string area)
@@ -206,9 +215,9 @@ public class PlayerSave
 
     public void UnlockAllDiamonds()
     {
-        foreach (string area in areas.Skip(2))
+        for (int i = 2; i < areas.Length; i++)
         {
-            save.diamonds[area] = true;
+            save.diamonds[areas[i]] = true;
         }
     }
 

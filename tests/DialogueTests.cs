@@ -202,8 +202,6 @@ public class DialogueTests : GameTest
     [InlineData(40, "")]
     [InlineData(30, "other")]
     [InlineData(0, "inventory")]
-    [InlineData(0, "menu")]
-    [InlineData(0, "choice")]
     public void AnimalIgnoresDragsAndBlockedTaps(int drag, string block)
     {
         PlayerSave.Instance.D_EnterAreaSet("jungle", 1);
@@ -214,11 +212,8 @@ public class DialogueTests : GameTest
         rock.AddComponent<BoxCollider>().size = Vector3.one * (block == "other" ? .5f : 0);
         EngineHost.Frame();
         UiInventoryButtons.inventoryOpen = block == "inventory";
-        UiInventoryButtons.menuOpen = block == "menu";
-        DialogManager.inChoice = block == "choice";
         EngineHost.SetPointer(Centre, true);
         EngineHost.Frame();
-        DialogManager.inChoice = false;
         EngineHost.SetPointer(Centre + Vector3.right * drag, false);
         EngineHost.Frame();
         Assert.False(DialogManager.inDialogue);

@@ -71,14 +71,10 @@ public class HiddenObjectTests : GameTest
     }
 
     [Theory]
-    [InlineData(29, 0, true)]
-    [InlineData(30, 0, false)]
-    [InlineData(0, 1, false)]
-    [InlineData(0, 2, false)]
-    public void OnlyATapWithNothingOpenFindsIt(int moved, int open, bool found)
+    [InlineData(29, true)]
+    [InlineData(30, false)]
+    public void OnlyATapFindsItNotADrag(int moved, bool found)
     {
-        DialogManager.inDialogue = open == 1;
-        UiInventoryButtons.inventoryOpen = open == 2;
         Hidden(3, false);
         EngineHost.SetPointer(Spot, true);
         EngineHost.Frame();

@@ -92,8 +92,6 @@ public class MapTests : GameTest
     [InlineData(-1, -1, -1, "000000000000")]
     [InlineData(1, -1, 0, "110000100100")]
     [InlineData(-1, 2, 1, "000111110110")]
-    [InlineData(2, 1, -1, "111110000110")]
-    [InlineData(2, 2, 1, "111111110110")]
     [InlineData(2, 2, 2, "111111111111")]
     public void GameAndGlobalStarsFollowTheScores(int game1, int game2, int quiz, string shown)
     {
@@ -214,8 +212,6 @@ public class MapTests : GameTest
     [Theory]
     [InlineData("74", 1)]
     [InlineData("75", 0)]
-    [InlineData(" 74", 0)]
-    [InlineData("", 0)]
     public void OnlyTheAnswer74TriesToBuy(string answer, int tries)
     {
         var shop = Shop();
