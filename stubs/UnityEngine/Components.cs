@@ -59,9 +59,8 @@ namespace UnityEngine
     {
         public Vector3 size = Vector3.one;
     }
-    public class Collider2D : Behaviour { }
     /// <summary>A unit square in x and y, scaled by the lossy scale, at its object's z; only the pointer's mouse messages see it.</summary>
-    public class BoxCollider2D : Collider2D { }
+    public class BoxCollider2D : Behaviour { }
 
     public struct Ray
     {
@@ -111,7 +110,7 @@ namespace UnityEngine
         public float GetFloat(string name) => m_Params.TryGetValue(name, out object v) && v is float f ? f : 0f;
     }
 
-    public class StateMachineBehaviour : ScriptableObject
+    public class StateMachineBehaviour : Object
     {
         public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }

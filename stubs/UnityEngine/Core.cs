@@ -26,7 +26,6 @@ namespace UnityEngine
         public static implicit operator bool(Object o) => !IsNull(o);
         public override bool Equals(object other) => other is Object o ? this == o : other == null && IsNull(this);
         public override int GetHashCode() => RuntimeHelpers.GetHashCode(this);
-        public override string ToString() => IsNull(this) ? "null" : name + " (" + GetType().FullName + ")";
 
         public static T Instantiate<T>(T original) where T : Object => (T)EngineHost.Clone(original, null, false);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)EngineHost.Clone(original, parent, false);
@@ -162,10 +161,6 @@ namespace UnityEngine
         }
     }
 
-    public class ScriptableObject : Object
-    {
-    }
-
     public class Transform : Component, IEnumerable
     {
         internal Vector3 m_LocalPosition;
@@ -187,7 +182,7 @@ namespace UnityEngine
             get => m_Parent == null ? m_LocalRotation : m_Parent.rotation * m_LocalRotation;
             set => m_LocalRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value;
         }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+        public Vector3 eulerAngles => rotation.eulerAngles;
         public Vector3 lossyScale => m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale);
 
         public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
@@ -199,7 +194,7 @@ namespace UnityEngine
         private static float Div(float a, float b) => b == 0 ? 0 : a / b;
 
         public Transform root => m_Parent == null ? this : m_Parent.root;
-        public Transform parent { get => m_Parent; set => SetParent(value, true); }
+        public Transform parent => m_Parent;
         public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
         {
@@ -232,17 +227,16 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public class HeaderAttribute : Attribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
+    public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
 
-    public class YieldInstruction { }
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float m_Seconds;
         public WaitForSeconds(float seconds) { m_Seconds = seconds; }
     }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
+    public sealed class WaitForEndOfFrame { }
     /// <summary>A running coroutine: its stack of enumerators and what it waits for.</summary>
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour m_Owner;
         internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
@@ -252,7 +246,7 @@ namespace UnityEngine
         internal double m_ResumeAt;
         internal Coroutine() { }
     }
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
         public bool isDone { get; internal set; }
     }

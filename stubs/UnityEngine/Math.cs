@@ -7,16 +7,11 @@ namespace UnityEngine
     {
         public float x, y;
         public Vector2(float x, float y) { this.x = x; this.y = y; }
-        public static Vector2 zero => new Vector2(0, 0);
-        public static Vector2 one => new Vector2(1, 1);
         public float magnitude => (float)Math.Sqrt(x * x + y * y);
         public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
         public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
-        public override bool Equals(object o) => o is Vector2 v && v.x == x && v.y == y;
-        public override int GetHashCode() => HashCode.Combine(x, y);
-        public override string ToString() => $"({x:F2}, {y:F2})";
     }
 
     public struct Vector3
@@ -77,7 +72,6 @@ namespace UnityEngine
                 float ez = (float)Math.Atan2(2f * (w * z + x * y), 1f - 2f * (x * x + z * z));
                 return new Vector3(Norm(ex), Norm(ey), Norm(ez));
             }
-            set { this = Euler(value); }
         }
         private static float Norm(float rad)
         {
@@ -99,7 +93,6 @@ namespace UnityEngine
             float dx = q.y * cz - q.z * cy, dy = q.z * cx - q.x * cz, dz = q.x * cy - q.y * cx;
             return new Vector3(v.x + 2 * (q.w * cx + dx), v.y + 2 * (q.w * cy + dy), v.z + 2 * (q.w * cz + dz));
         }
-        public override string ToString() => $"({x:F5}, {y:F5}, {z:F5}, {w:F5})";
     }
 
     public struct Color
@@ -112,7 +105,6 @@ namespace UnityEngine
         public static Color clear => new Color(0, 0, 0, 0);
         public override bool Equals(object o) => o is Color c && c.r == r && c.g == g && c.b == b && c.a == a;
         public override int GetHashCode() => HashCode.Combine(r, g, b, a);
-        public override string ToString() => $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})";
     }
 
     public struct Color32
@@ -120,7 +112,6 @@ namespace UnityEngine
         public byte r, g, b, a;
         public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
         public static implicit operator Color(Color32 c) => new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
-        public override string ToString() => $"RGBA({r}, {g}, {b}, {a})";
     }
 
     public static class Mathf
@@ -131,7 +122,6 @@ namespace UnityEngine
         public static float Floor(float f) => (float)Math.Floor(f);
         public static float Round(float f) => (float)Math.Round(f, MidpointRounding.ToEven);
         public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
-        public static float Clamp01(float v) => Clamp(v, 0f, 1f);
         public static float Min(float a, float b) => a < b ? a : b;
         public static float Max(float a, float b) => a > b ? a : b;
         public static int Min(int a, int b) => a < b ? a : b;

@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: UnityEvents, UI components (they keep what was set) and the drag event interfaces.
 using System;
 using System.Collections.Generic;
-using UnityEngine.EventSystems;
 using UnityEngine.Events;
 
 namespace UnityEngine.Events
@@ -43,47 +42,36 @@ namespace UnityEngine.Events
 
 namespace UnityEngine.EventSystems
 {
-    public class UIBehaviour : MonoBehaviour { }
-    public class EventSystem : UIBehaviour { }
-    public abstract class AbstractEventData { }
-    public class BaseEventData : AbstractEventData
+    public class EventSystem : MonoBehaviour { }
+    public class PointerEventData
     {
-        public BaseEventData(EventSystem eventSystem) { }
-    }
-    public class PointerEventData : BaseEventData
-    {
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+        public PointerEventData(EventSystem eventSystem) { }
         public Vector2 delta { get; set; }
     }
-    public interface IEventSystemHandler { }
-    public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
-    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
-    public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
+    public interface IBeginDragHandler { void OnBeginDrag(PointerEventData eventData); }
+    public interface IDragHandler { void OnDrag(PointerEventData eventData); }
+    public interface IEndDragHandler { void OnEndDrag(PointerEventData eventData); }
 }
 
 namespace UnityEngine.UI
 {
-    public abstract class Graphic : UIBehaviour
+    public abstract class Graphic : MonoBehaviour
     {
         public Color color = Color.white;
     }
-    public abstract class MaskableGraphic : Graphic { }
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         public string text = "";
         public int fontSize = 14;
     }
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         public Sprite sprite;
     }
-    public class Selectable : UIBehaviour
+    public class Button : MonoBehaviour
     {
     }
-    public class Button : Selectable
-    {
-    }
-    public class Toggle : Selectable
+    public class Toggle : MonoBehaviour
     {
         [Serializable] public class ToggleEvent : UnityEvent<bool> { }
         public ToggleEvent onValueChanged = new ToggleEvent();
@@ -95,7 +83,7 @@ namespace UnityEngine.UI
             set { if (m_IsOn == value) return; m_IsOn = value; onValueChanged.Invoke(value); }
         }
     }
-    public class InputField : Selectable
+    public class InputField : MonoBehaviour
     {
         public string text = "";
     }
