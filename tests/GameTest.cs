@@ -78,6 +78,11 @@ public abstract class GameTest : IDisposable
         EngineHost.Frame();
     }
 
+    /// <summary>A tap where the main camera shows the object.</summary>
+    protected static void TapOn(Component c) => Tap(Camera.main.WorldToScreenPoint(c.transform.position));
+
+    protected static int Errors(UiManageClass m) => EngineHost.GetField<int>(m, "errors");
+
     protected static Camera MainCamera()
     {
         var cam = Obj("Main Camera");

@@ -213,8 +213,6 @@ public class MiniGameTests : GameTest
         return m;
     }
 
-    static void TapOn(GameObject go) => Tap(Camera.main.WorldToScreenPoint(go.transform.position));
-
     [Fact]
     public void PoachersSpawnFasterUntilTimeIsUp()
     {
@@ -239,7 +237,7 @@ public class MiniGameTests : GameTest
         }
         Assert.True(gaps.Count > 9 && gaps.Last() < gaps[1]);
         Assert.All(Tagged("Poacher"), p => Assert.Equal(p.transform.position.x > 2, p.GetComponent<SpriteRenderer>().flipX));
-        TapOn(Tagged("Poacher")[0]);
+        TapOn(Tagged("Poacher")[0].transform);
         Assert.Equal(count - 1, Tagged("Poacher").Length);
         Assert.Equal("1 points", scoreText.text);
         Assert.Equal("Score: 1 points", end.text);
@@ -250,7 +248,7 @@ public class MiniGameTests : GameTest
         Assert.Equal(3, StarCount);
         Assert.Equal(1, PlayerSave.Instance.D_ActionHightScoreGet("braconnier"));
         count = Tagged("Poacher").Length;
-        TapOn(Tagged("Poacher")[0]);
+        TapOn(Tagged("Poacher")[0].transform);
         EngineHost.Frames(50, 0.1f);
         Assert.Equal(count, Tagged("Poacher").Length);
         Assert.Equal(1, m.score);
@@ -272,14 +270,14 @@ public class MiniGameTests : GameTest
             {
                 if (seen.Add(p) && seen.Count <= tapped)
                 {
-                    TapOn(p);
+                    TapOn(p.transform);
                 }
             }
         }
         Assert.Equal(6, seen.Count);
         Assert.Empty(Tagged("Poacher"));
         Assert.Equal(tapped, m.score);
-        Assert.Equal(6 - tapped, EngineHost.GetField<int>(m, "errors"));
+        Assert.Equal(6 - tapped, Errors(m));
         Assert.Equal(starCount, StarCount);
         Assert.Equal(failed ? "Too bad!" : "", BannerText.text);
         Assert.Equal(new[] { failed ? fail : fanfare }, m.source.PlayedClips);

@@ -6,17 +6,13 @@ using Xunit;
 
 public class TapGamesTests : GameTest
 {
-    private readonly Camera cam;
     private readonly AudioClip clip = new AudioClip { name = "clip" };
 
     public TapGamesTests()
     {
-        cam = MainCamera();
-        cam.transform.position = new Vector3(0, 0, -10);
+        MainCamera().transform.position = new Vector3(0, 0, -10);
     }
 
-    private void TapAt(Component c) => Tap(cam.WorldToScreenPoint(c.transform.position));
-    private static int Errors(UiManageClass m) => EngineHost.GetField<int>(m, "errors");
 
     /// <summary>The scene's "Manager" with its AudioSource, HUD and end screen; slots at x = -4, 0, 4...</summary>
     private T Manager<T>(int slots, params object[] fields) where T : TapTableauClass
@@ -83,8 +79,8 @@ public class TapGamesTests : GameTest
             EngineHost.Frame();
             tap = Object.FindObjectOfType<TapOkay>();
         }
-        TapAt(tap);
-        TapAt(tap);
+        TapOn(tap);
+        TapOn(tap);
         Assert.Equal(1, m.score);
         Assert.Equal(1, tap.an.GetFloat("IsAnimating"));
         Assert.InRange(tap.an.GetComponent<ParticleSystem>().EmittedCount, 5, 8);
@@ -103,8 +99,8 @@ public class TapGamesTests : GameTest
         m.LaunchMiniGame();
         EngineHost.Frames(2);
         var tap = Object.FindObjectOfType<TapOkay>();
-        TapAt(tap);
-        TapAt(tap);
+        TapOn(tap);
+        TapOn(tap);
         Assert.Equal(1, Errors(m));
         Assert.Equal(0, m.score);
         EngineHost.Frames(200);
@@ -112,7 +108,7 @@ public class TapGamesTests : GameTest
         new endTapFail().OnStateExit(tap.an, default, 0);
         EngineHost.Frame();
         Assert.True(tap.an.GetBool("ending"));
-        TapAt(tap);
+        TapOn(tap);
         Assert.Equal(2, Errors(m));
     }
 
@@ -144,15 +140,15 @@ public class TapGamesTests : GameTest
         Assert.True(good.Length > 1 && bad.Length > 0);
         foreach (var t in bad.Concat(good.Skip(1).Select(s => s.gameObject)))
         {
-            TapAt(t.transform);
-            TapAt(t.transform);
+            TapOn(t.transform);
+            TapOn(t.transform);
         }
         Assert.Equal(bad.Length, Errors(m));
         Assert.Equal(good.Length - 1, m.score);
         Assert.Same(grown, good[1].sprite);
         Assert.DoesNotContain(clip, m.source.PlayedClips);
 
-        TapAt(good[0]);
+        TapOn(good[0]);
         if (area == "mangrove")
         {
             EngineHost.Frames(60);
@@ -189,7 +185,7 @@ public class TapGamesTests : GameTest
         Assert.Same(sprites[1], lit.GetComponent<SpriteRenderer>().sprite);
         Assert.True(lit.transform.GetChild(0).gameObject.activeSelf);
 
-        TapAt(lit);
+        TapOn(lit);
         Assert.Equal(1, m.score);
         Assert.False(lit.transform.GetChild(0).gameObject.activeSelf);
         Assert.Same(sprites[0], lit.GetComponent<SpriteRenderer>().sprite);
@@ -197,7 +193,7 @@ public class TapGamesTests : GameTest
         Assert.Equal(4, unlit.Count);
 
         var other = windows.First(w => !w.lighted);
-        TapAt(other);
+        TapOn(other);
         Assert.Equal(1, Errors(m));
         Assert.True(other.lighted);
     }
@@ -225,8 +221,8 @@ public class TapGamesTests : GameTest
         Assert.InRange(m.score, 1.4f, 1.5f);
         Assert.Equal(1.1f, turn.speed);
 
-        TapAt(rotor);
-        TapAt(decoy);
+        TapOn(rotor);
+        TapOn(decoy);
         Assert.Equal(1.8f, turn.speed);
         Assert.Equal(1, Errors(m));
 

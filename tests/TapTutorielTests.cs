@@ -8,8 +8,7 @@ public class TapTutorielTests : GameTest
     [Fact]
     public void OnlyTheShownRockRespondsSevenPicturesThenTheStepIsSavedAndTheNextSceneLoads()
     {
-        Camera cam = MainCamera();
-        cam.transform.position = new Vector3(0, 0, -10);
+        MainCamera().transform.position = new Vector3(0, 0, -10);
         var rocks = new GameObject[7];
         Sprite[] pictures = Enumerable.Range(0, 7).Select(i => new Sprite()).ToArray();
         var m = Make<TapTutorielManager>("Tuto", "rocks", rocks, "tabSprites", pictures, "tablette", Obj("Tablette").AddComponent<SpriteRenderer>());
@@ -25,7 +24,7 @@ public class TapTutorielTests : GameTest
             rocks[i] = rock.gameObject;
         }
         var events = Make<PossessFunctionAnimTutoTap>("Events", "tapTutoriel", m, "myNextScene", "SceneMap");
-        void TapRock(int i) => Tap(cam.WorldToScreenPoint(rocks[i].transform.position));
+        void TapRock(int i) => TapOn(rocks[i].transform);
 
         EngineHost.Frame();
         TapRock(4);
