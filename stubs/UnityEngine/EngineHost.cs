@@ -519,7 +519,7 @@ namespace UnityEngine
             }
             else if (s_DragTarget != null && !s_DragTarget.m_Destroyed)
             {
-                var data = new EventSystems.PointerEventData(Object.FindObjectOfType<EventSystems.EventSystem>()) { delta = p - s_LastPointer };
+                var data = new EventSystems.PointerEventData(null) { delta = p - s_LastPointer };
                 if (Input.s_Held && !s_Dragging && Vector2.Distance(p, s_PressPointer) >= 10)
                 {
                     s_Dragging = true;
