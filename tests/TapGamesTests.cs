@@ -79,6 +79,7 @@ public class TapGamesTests : GameTest
             EngineHost.Frame();
             tap = Object.FindObjectOfType<TapOkay>();
         }
+        Assert.False(tap.transform.parent.GetComponent<Animator>().GetBool("ending"));
         TapOn(tap);
         TapOn(tap);
         Assert.Equal(1, m.score);

@@ -354,6 +354,12 @@ namespace UnityEngine
                 foreach (object x in (IList)v) l.Add(CopyValue(x, map));
                 return l;
             }
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Dictionary<,>))
+            {
+                var d = (IDictionary)Activator.CreateInstance(type);
+                foreach (DictionaryEntry kv in (IDictionary)v) d[kv.Key] = kv.Value;
+                return d;
+            }
             return v;
         }
 
