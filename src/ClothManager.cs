@@ -242,6 +242,7 @@ public class ClothManager : MonoBehaviour
 
     public void ChangeColorContent(int index)
     {
+        actualColor = new[] { PlayerSave.Instance.skinColorGet(), PlayerSave.Instance.hairColorGet(), PlayerSave.Instance.eyeColorGet() }[index];
         for (int i = 0; i < 3; i++)
         {
             if(i == index)

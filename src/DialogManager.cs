@@ -84,15 +84,15 @@ public class DialogManager : MonoBehaviour
     {
         // The term holds a whole script: one row per line, with fields separated by '@'.
         string csvText = LocalizationManager.GetTermTranslation(dialogueName);
-        string[] originalData = csvText.Split('\n');
+        string[] originalData = csvText.Split('\n', System.StringSplitOptions.RemoveEmptyEntries);
         dialogues = new string[originalData.Length];
         nameWhoSpeak = new string[originalData.Length];
         keys = new string[originalData.Length];
         specialEvent = new string[originalData.Length];
         for (int i = 0; i < originalData.Length; ++i)
         {
-            // Each row needs at least four '@'-separated fields (key, speaker, text, event code).
-            // A shorter row, such as a trailing empty line, throws here.
+            // Each row needs at least four '@'-separated fields (key, speaker, text, event code);
+            // empty lines, such as a trailing one, are skipped by the split.
             string[] temp = originalData[i].Split('@');
             keys[i] = temp[0];
             nameWhoSpeak[i] = temp[1];

@@ -72,7 +72,7 @@ public class DragManager : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndD
                         {
                             moveByClicking = true;
                             targetPosition.x -= Time.deltaTime * 15;
-                            if (!alreadyMove)
+                            if (!alreadyMove && arrowTuto != null)
                             {
                                 arrowTuto.SetActive(false);
                                 alreadyMove = true;
@@ -90,7 +90,7 @@ public class DragManager : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndD
                         {
                             moveByClicking = true;
                             targetPosition.x += Time.deltaTime * 15;
-                            if (!alreadyMove)
+                            if (!alreadyMove && arrowTuto != null)
                             {
                                 arrowTuto.SetActive(false);
                                 alreadyMove = true;
@@ -108,7 +108,7 @@ public class DragManager : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndD
                         {
                             moveByClicking = true;
                             targetPosition.y -= Time.deltaTime * 15;
-                            if (!alreadyMove)
+                            if (!alreadyMove && arrowTuto != null)
                             {
                                 arrowTuto.SetActive(false);
                                 alreadyMove = true;
@@ -126,7 +126,7 @@ public class DragManager : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndD
                         {
                             moveByClicking = true;
                             targetPosition.y += Time.deltaTime * 15;
-                            if (!alreadyMove)
+                            if (!alreadyMove && arrowTuto != null)
                             {
                                 arrowTuto.SetActive(false);
                                 alreadyMove = true;
@@ -245,7 +245,7 @@ public class DragManager : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndD
         if (!manager.area.Contains("ruins"))
         {
             // The arrow is hidden once the player has already entered this area.
-            if (PlayerSave.Instance.D_EnterAreaGet(manager.area) > -1)
+            if (PlayerSave.Instance.D_EnterAreaGet(manager.area) > -1 && arrowTuto != null)
             {
                 arrowTuto.SetActive(false);
                 alreadyMove = true;

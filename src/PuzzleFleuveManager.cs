@@ -43,10 +43,8 @@ public class PuzzleFleuveManager : PuzzleManager
                 if (Input.GetMouseButtonUp(0))
                 {
                     //Un taquin est sélectionner et je lache le boutton
-                    if (Physics.Linecast(take, new Vector3(take.x, take.y, 1), out hit) && (hit.collider.tag == "Zone" || hit.collider.tag == "Taquin" || hit.collider.tag == "ZoneOut"))
+                    if (Physics.Linecast(take, new Vector3(take.x, take.y, 1), out hit) && ((hit.collider.tag == "Zone" && !hit.collider.GetComponent<ZoneTaquin>().occupied) || hit.collider.tag == "Taquin"))
                     {
-                        // There is no "ZoneOut" branch here, so a release on "ZoneOut" or on an
-                        // occupied "Zone" keeps the piece held.
                         if (hit.collider.tag == "Zone" && !hit.collider.GetComponent<ZoneTaquin>().occupied)
                         {
                             //Place l'objet à sa position ainsi que le prefab

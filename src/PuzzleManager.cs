@@ -70,10 +70,8 @@ public class PuzzleManager : TaquinManager
                 if (Input.GetMouseButtonUp(0))
                 {
                     //Un taquin est sélectionner et je lache le boutton
-                    if (Physics.Linecast(take, new Vector3(take.x, take.y, 1), out hit) && (hit.collider.tag == "Zone" || hit.collider.tag == "Taquin" || hit.collider.tag == "ZoneOut"))
+                    if (Physics.Linecast(take, new Vector3(take.x, take.y, 1), out hit) && ((hit.collider.tag == "Zone" && !hit.collider.GetComponent<ZoneTaquin>().occupied) || hit.collider.tag == "Taquin" || hit.collider.tag == "ZoneOut"))
                     {
-                        // An occupied "Zone" falls through every branch, so the piece stays held
-                        // and isDraging stays 1 until a later release.
                         if (hit.collider.tag == "Zone" && !hit.collider.GetComponent<ZoneTaquin>().occupied)
                         {
                             //Place l'objet à sa position ainsi que le prefab

@@ -49,7 +49,7 @@ public class PuzzleManagerTuto : PuzzleManager
                 if (Input.GetMouseButtonUp(0))
                 {
                     //Un taquin est sélectionner et je lache le boutton
-                    if (Physics.Linecast(take, new Vector3(take.x, take.y, 1), out hit) && (hit.collider.tag == "Zone" || hit.collider.tag == "Taquin"))
+                    if (Physics.Linecast(take, new Vector3(take.x, take.y, 1), out hit) && ((hit.collider.tag == "Zone" && !hit.collider.GetComponent<ZoneTaquin>().occupied) || (hit.collider.tag == "Taquin" && hit.collider.GetComponent<TaquinObject>().positionActuelle != hit.collider.GetComponent<TaquinObject>().positionToGo)))
                     {
                         if (hit.collider.tag == "Zone" && !hit.collider.GetComponent<ZoneTaquin>().occupied)
                         {

@@ -236,6 +236,9 @@ public class QuizzManager : UiManageClass
         boutton2.text = trueAnswers[1];
 
         boutton3.text = trueAnswers[2];
+        boutton1.fontSize = boutton1.text.Length > 40 ? 18 : 20;
+        boutton2.fontSize = boutton2.text.Length > 40 ? 18 : 20;
+        boutton3.fontSize = boutton3.text.Length > 40 ? 18 : 20;
         indiceText.text = hints[questionDone[choose]];
         questionDone.RemoveAt(choose);
     }
@@ -252,14 +255,14 @@ public class QuizzManager : UiManageClass
             activatedHint = !activatedHint;
             boutonIndice.transform.parent.gameObject.SetActive(true);
             boutonIndice.text = I2.Loc.LocalizationManager.GetTermTranslation("Indice");
-            source.PlayOneShot(hintAppear);
+            source.PlayOneShot(hintDeasappear);
             hintObject.SetActive(false);
         }
         else if(!inPause)
         {
             activatedHint = !activatedHint;
             boutonIndice.transform.parent.gameObject.SetActive(false);
-            source.PlayOneShot(hintDeasappear);
+            source.PlayOneShot(hintAppear);
             hintObject.SetActive(true);
         }
         

@@ -95,11 +95,10 @@ public class TaquinManager : UiManageClass
         howManyGood = 0;
         foreach (GameObject taquin in taquins)
         {
-            // A tile counts once for each positionsEnd entry that matches its zone, so every tile
-            // must be on some end position but not on its own one.
+            // A tile counts when its zone is an end position and its own positionToGo.
             foreach (Transform position in positionsEnd)
             {
-                if (taquin.GetComponent<TaquinObject>().positionActuelle == position.gameObject)
+                if (taquin.GetComponent<TaquinObject>().positionActuelle == position.gameObject && position.gameObject == taquin.GetComponent<TaquinObject>().positionToGo)
                 {
                     howManyGood++;
                 }

@@ -43,8 +43,7 @@ public class UiInventoryButtons : MonoBehaviour
                 {
                     mapPopUp.Close();
                 }
-
-                if (myParameters.activeInHierarchy)
+                else if (myParameters.activeInHierarchy)
                 {
                     OpenTheParameters();
                 }
@@ -55,7 +54,7 @@ public class UiInventoryButtons : MonoBehaviour
             }
             else
             {
-                if (SceneManager.GetActiveScene().name != "SceneMainScreen" && SceneManager.GetActiveScene().name != "env_ruins_Tuto")
+                if (SceneManager.GetActiveScene().name != "SceneMainScreen" && SceneManager.GetActiveScene().name != "env_Ruins_Tuto")
                 {
                     if (myParameters != null && myParameters.activeInHierarchy)
                     {
@@ -66,7 +65,7 @@ public class UiInventoryButtons : MonoBehaviour
                         MenuOpenning();
                     }
                 }
-                else if(SceneManager.GetActiveScene().name != "env_ruins_Tuto")
+                else if(SceneManager.GetActiveScene().name != "env_Ruins_Tuto")
                 {
                     Popup2.SetActive(false);
                     Popup3.SetActive(false);

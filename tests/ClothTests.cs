@@ -107,12 +107,13 @@ public class ClothTests : GameTest
     }
 
     [Theory]
-    [InlineData(0, "skinColorGet")]
-    [InlineData(1, "hairColorGet")]
-    [InlineData(2, "eyeColorGet")]
-    public void BlueSliderColoursTheOpenTabAndSavesIt(int tab, string getter)
+    [InlineData(0)]
+    [InlineData(1)]
+    [InlineData(2)]
+    public void BlueSliderColoursTheOpenTabAndSavesIt(int tab)
     {
         Build();
+        float[] Saved(int t) => (float[])typeof(PlayerSave).GetMethod(new[] { "skinColorGet", "hairColorGet", "eyeColorGet" }[t]).Invoke(PlayerSave.Instance, null);
         Image target = new[] { skin[0], hair[0], eyes }[tab];
         Color before = target.color, skinBefore = skin[7].color;
         cloth.ChangeColorContent(tab);
@@ -123,7 +124,13 @@ public class ClothTests : GameTest
         cloth.changeSkinColor(30);
         Assert.Equal(C(10, 20, 30), target.color);
         Assert.Equal(skinBefore, skin[7].color);
-        Assert.Equal(new float[] { 10, 20, 30 }, (float[])typeof(PlayerSave).GetMethod(getter).Invoke(PlayerSave.Instance, null));
+        Assert.Equal(new float[] { 10, 20, 30 }, Saved(tab));
+        // The next tab starts from its own saved red and green.
+        int next = (tab + 1) % 3;
+        float[] kept = Saved(next);
+        cloth.ChangeColorContent(next);
+        cloth.changeSkinColor(40);
+        Assert.Equal(new[] { kept[0], kept[1], 40 }, Saved(next));
     }
 
     [Theory]

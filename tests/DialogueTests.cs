@@ -88,6 +88,18 @@ public class DialogueTests : GameTest
         Assert.Equal("SceneMapPrincipale", SceneManager.GetActiveScene().name);
     }
 
+    [Fact]
+    public void AScriptEndingWithANewlineStillLoads()
+    {
+        var terms = (System.Collections.Generic.Dictionary<string, string[]>)typeof(I2.Loc.LocalizationManager)
+            .GetField("terms", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        string script = I2.Loc.LocalizationManager.GetTermTranslation("ruins_ext_dialogue") + "\n";
+        terms["ruins_ext_dialogue_exported"] = new[] { script, script };
+        Area("ruins_ext_dialogue_exported", "ruins", "R5", true);
+        EngineHost.Frame();
+        Assert.Equal("Here we are at the old ruins, Leo!", text.text);
+    }
+
     [Theory]
     [InlineData("ruins_ext_dialogue", 0)]
     [InlineData("ruins_int_dialogue", 1)]

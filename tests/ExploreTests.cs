@@ -11,7 +11,7 @@ public class ExploreTests : GameTest
     private GameObject arrow;
 
     // An area scene: camera with its follow, the camera target, the arrow, the drag catcher.
-    private DragManager Area(string area)
+    private DragManager Area(string area, bool withArrow = true)
     {
         Obj("EventSystem").AddComponent<EventSystem>();
         target = Obj("CameraTarget").transform;
@@ -24,7 +24,7 @@ public class ExploreTests : GameTest
         var go = Obj("Drag");
         go.SetActive(false);
         go.AddComponent<Image>();
-        Set(go.AddComponent<DragManager>(), "manager", manager, "target", target, "arrowTuto", arrow, "cameraFollow", cam.GetComponent<CameraFollowX>());
+        Set(go.AddComponent<DragManager>(), "manager", manager, "target", target, "arrowTuto", withArrow ? arrow : null, "cameraFollow", cam.GetComponent<CameraFollowX>());
         go.SetActive(true);
         EngineHost.Frame();
         return go.GetComponent<DragManager>();
@@ -97,6 +97,15 @@ public class ExploreTests : GameTest
         Area(area);
         Assert.Equal(x, target.position.x, 3);
         Assert.Equal(arrowShown, arrow.activeSelf);
+    }
+
+    [Fact]
+    public void AnEnteredAreaWithoutTheArrowStartsAndPansAtTheEdge()
+    {
+        PlayerSave.Instance.D_EnterAreaSet("jungle", 1);
+        Area("jungle", false);
+        Hold(1800, 540, 3);
+        Assert.Equal(2.25f, cam.position.x, 3);
     }
 
     [Theory]

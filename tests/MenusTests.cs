@@ -137,8 +137,14 @@ public class MenusTests : GameTest
         Buttons();
         EngineHost.Frame();
         Escape();
-        Assert.True(menu.activeSelf);
         Assert.Equal(scene == "SceneMapPrincipale", !popup.activeSelf && layer.activeSelf);
+        if (scene == "SceneMapPrincipale")
+        {
+            // Closing the popup takes the key alone.
+            Assert.False(menu.activeSelf);
+            Escape();
+        }
+        Assert.True(menu.activeSelf);
         Escape();
         Assert.False(menu.activeSelf);
         settings.SetActive(true);

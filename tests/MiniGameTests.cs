@@ -254,14 +254,15 @@ public class MiniGameTests : GameTest
         Assert.Equal(1, m.score);
     }
 
-    // Six poachers spawn from one spot and each reaches the goal 0.4 s after it appears, unless it is tapped first.
+    // Poachers spawn from one spot and each reaches the goal 0.4 s after it appears, unless it is tapped first.
     [Theory]
-    [InlineData(6, 3, false)]
-    [InlineData(3, 0, true)]
-    public void PoachersAreRatedByErrorsNotScore(int tapped, int starCount, bool failed)
+    [InlineData(12.5f, 6, 6, 3, false)]
+    [InlineData(12.5f, 6, 3, 0, true)]
+    [InlineData(11f, 5, 3, 1, false)]
+    public void PoachersAreRatedByErrorsNotScore(float timer, int spawned, int tapped, int starCount, bool failed)
     {
         var spot = Obj("Spot").transform;
-        var m = Poachers(2, 12.5f, new[] { spot }, Txt());
+        var m = Poachers(2, timer, new[] { spot }, Txt());
         var seen = new HashSet<GameObject>();
         while (!m.inEndScreenShow)
         {
@@ -274,10 +275,10 @@ public class MiniGameTests : GameTest
                 }
             }
         }
-        Assert.Equal(6, seen.Count);
+        Assert.Equal(spawned, seen.Count);
         Assert.Empty(Tagged("Poacher"));
         Assert.Equal(tapped, m.score);
-        Assert.Equal(6 - tapped, Errors(m));
+        Assert.Equal(spawned - tapped, Errors(m));
         Assert.Equal(starCount, StarCount);
         Assert.Equal(failed ? "Too bad!" : "", BannerText.text);
         Assert.Equal(new[] { failed ? fail : fanfare }, m.source.PlayedClips);

@@ -83,7 +83,7 @@ public class PuzzleTests : GameTest
     static float X(TaquinObject t) => t.transform.position.x;
 
     [Fact]
-    public void TaquinEndsWhenEveryTileIsOnAnEndZone()
+    public void TaquinEndsWhenEveryTileIsOnItsOwnEndZone()
     {
         GameObject e1 = Zone(3), e2 = Zone(6);
         var m = Game<TaquinManager>("positionsEnd", new[] { e1.transform, e2.transform });
@@ -93,8 +93,12 @@ public class PuzzleTests : GameTest
         Drag(-6, 6);
         Assert.Equal(e2, Slot(a));
         Assert.Equal(new Vector3(6, 0, -0.5f), a.transform.position);
-        Assert.False(m.inEndScreenShow);
         Drag(-3, 3);
+        Assert.False(m.inEndScreenShow);
+        Drag(6, -6);
+        Drag(3, 6);
+        Assert.False(m.inEndScreenShow);
+        Drag(-6, 3);
         Assert.True(m.inEndScreenShow && hud.IsTriggerSet("ShowEnd"));
         Assert.Equal(new[] { true, true, false }, System.Array.ConvertAll(stars, s => s.activeSelf));
         Assert.Equal(1, PlayerSave.Instance.D_StarsGet("plage", 1));
@@ -222,6 +226,26 @@ public class PuzzleTests : GameTest
         Drag(6, -3);
         Assert.Equal(ok, Last(m));
         Assert.True(!m.inMiniGame && fx.IsTriggerSet("end_particle"));
+    }
+
+    [Theory]
+    [InlineData("puzzle", "Zone")]
+    [InlineData("fleuve", "Zone")]
+    [InlineData("fleuve", "ZoneOut")]
+    [InlineData("tuto", "Zone")]
+    [InlineData("tuto", "Taquin")]
+    public void APieceReleasedWhereItCannotGoIsLetGoInItsSlot(string game, string tag)
+    {
+        TaquinManager m = game == "puzzle" ? Game<PuzzleManager>("anParticuleSystem", fx)
+            : game == "fleuve" ? Game<PuzzleFleuveManager>("anParticuleSystem", fx) : Game<PuzzleManagerTuto>("anEnd", fx);
+        GameObject home = Zone(-3), there = Zone(3, tag == "ZoneOut" ? tag : "Zone", true);
+        TaquinObject p = Tile(game == "fleuve" ? Make<ObjectPuzzleFleuve>("p", "AllpositionToGo", new[] { there }, "MycurrentTaquinManager", m) : Make<TaquinObject>("p"), m, home, there);
+        // A piece already home that keeps its "Taquin" tag.
+        Launch(m, tag == "Taquin" ? new[] { p, Tile(m, there, there) } : new[] { p });
+        Drag(-3, 3);
+        Assert.Null(m.objectDraging);
+        Assert.True(Slot(p) == home && X(p) == -3);
+        Assert.True(p.GetComponent<Collider>().enabled && p.GetComponent<Renderer>().sortingOrder == 0);
     }
 
     [Fact]
