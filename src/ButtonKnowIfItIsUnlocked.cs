@@ -22,9 +22,9 @@ public class ButtonKnowIfItIsUnlocked : MonoBehaviour
             transform.GetChild(0).GetComponent<Image>().color = new Color(0.2f, 0.2f, 0.2f, 1);
             // Only the first child's direct children are tinted; every one of them must carry an
             // Image.
-            for(int i = 0; i < transform.GetChild(0).transform.childCount; i++)
+            for(int i = 0; i < transform.GetChild(0).childCount; i++)
             {
-                transform.GetChild(0).transform.GetChild(i).GetComponent<Image>().color = new Color(0.2f, 0.2f, 0.2f, 1);
+                transform.GetChild(0).GetChild(i).GetComponent<Image>().color = new Color(0.2f, 0.2f, 0.2f, 1);
             }
         }
     }

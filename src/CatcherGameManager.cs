@@ -134,7 +134,7 @@ public class CatcherGameManager : UiManageClass
                     {
                         for (int i = 0; i < element.transform.childCount; i++)
                         {
-                            element.transform.GetChild(i).GetComponent<ObjectCatch>().finisher = new Vector3(-15f, element.transform.GetChild(i).transform.position.y, element.transform.GetChild(i).transform.position.z);
+                            element.transform.GetChild(i).GetComponent<ObjectCatch>().finisher = new Vector3(-15f, element.transform.GetChild(i).position.y, element.transform.GetChild(i).position.z);
                             element.transform.GetChild(i).GetComponent<ObjectCatch>().speed = speedForTheObectCatch;
                         }
                     }
@@ -174,7 +174,7 @@ public class CatcherGameManager : UiManageClass
                     {
                         for (int i = 0; i < Thingtospawn.transform.childCount; i++)
                         {
-                            Thingtospawn.transform.GetChild(i).GetComponent<ObjectCatch>().finisher = new Vector3(-15f, Thingtospawn.transform.GetChild(i).transform.position.y, Thingtospawn.transform.GetChild(i).transform.position.z);
+                            Thingtospawn.transform.GetChild(i).GetComponent<ObjectCatch>().finisher = new Vector3(-15f, Thingtospawn.transform.GetChild(i).position.y, Thingtospawn.transform.GetChild(i).position.z);
                             Thingtospawn.transform.GetChild(i).GetComponent<ObjectCatch>().speed = speedForTheObectCatch;
                         }
                     }

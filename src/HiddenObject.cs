@@ -124,8 +124,8 @@ public class HiddenObject : MonoBehaviour
             {
                 theParticleSystem.Emit(Random.Range(0, 3));
             }
-            moveGameObject.transform.position = Vector3.MoveTowards(moveGameObject.gameObject.transform.position, pos, dist * 2);
-            moveGameObject.transform.position = Vector3.MoveTowards(moveGameObject.gameObject.transform.position, new Vector3(moveGameObject.gameObject.transform.position.x - .1f * (2 ^ i), moveGameObject.gameObject.transform.position.y - .1f * (2 ^ i), moveGameObject.gameObject.transform.position.z), dist);
+            moveGameObject.transform.position = Vector3.MoveTowards(moveGameObject.transform.position, pos, dist * 2);
+            moveGameObject.transform.position = Vector3.MoveTowards(moveGameObject.transform.position, new Vector3(moveGameObject.transform.position.x - .1f * (2 ^ i), moveGameObject.transform.position.y - .1f * (2 ^ i), moveGameObject.transform.position.z), dist);
             yield return new WaitForSeconds(0);
         }
         for (int i = 0; i < 30; i++)
@@ -134,8 +134,8 @@ public class HiddenObject : MonoBehaviour
             {
                 theParticleSystem.Emit(Random.Range(0, 3));
             }
-            moveGameObject.transform.position = Vector3.MoveTowards(moveGameObject.gameObject.transform.position, pos, dist);
-            moveGameObject.transform.position = Vector3.MoveTowards(moveGameObject.gameObject.transform.position, new Vector3(moveGameObject.gameObject.transform.position.x - .1f * (2 ^ (30-i)), moveGameObject.gameObject.transform.position.y + .1f * (2 ^ (30-i)), gameObject.transform.position.z), dist);
+            moveGameObject.transform.position = Vector3.MoveTowards(moveGameObject.transform.position, pos, dist);
+            moveGameObject.transform.position = Vector3.MoveTowards(moveGameObject.transform.position, new Vector3(moveGameObject.transform.position.x - .1f * (2 ^ (30-i)), moveGameObject.transform.position.y + .1f * (2 ^ (30-i)), gameObject.transform.position.z), dist);
             yield return new WaitForSeconds(0);
         }
         theParticleSystem.Emit(Random.Range(15, 30));

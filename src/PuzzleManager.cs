@@ -131,11 +131,11 @@ public class PuzzleManager : TaquinManager
                             //Met le second objet à sa taille naturelle
                             if (hit.transform.GetComponent<TaquinObject>().positionActuelle.tag == "Zone")
                             {
-                                hit.transform.transform.localScale = new Vector3(finalScale, finalScale, finalScale);
+                                hit.transform.localScale = new Vector3(finalScale, finalScale, finalScale);
                             }
                             else
                             {
-                                hit.transform.transform.localScale = new Vector3(defaultScale, defaultScale, defaultScale);
+                                hit.transform.localScale = new Vector3(defaultScale, defaultScale, defaultScale);
                             }
 
                             objectDraging.GetComponent<Renderer>().sortingOrder = 0;
