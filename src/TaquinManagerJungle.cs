@@ -40,12 +40,12 @@ public class TaquinManagerJungle : TaquinManager
                 float Xleft = -8.25f;
                 float Xright = 8.25f;
 
-                float Yup = -4.05f;
-                float Ydown = 4.05f;
+                float Ydown = -4.05f;
+                float Yup = 4.05f;
 
                 // Each axis follows the cursor only inside the play bounds, so the tile stops at
                 // the edge instead of leaving it.
-                if (mousePos.y > Yup && mousePos.y < Ydown)
+                if (mousePos.y > Ydown && mousePos.y < Yup)
                 {
                     objectDraging.transform.position = new Vector3(objectDraging.transform.position.x, mousePos.y, objectDraging.transform.position.z);
                 }
