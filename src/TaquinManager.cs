@@ -51,8 +51,7 @@ public class TaquinManager : UiManageClass
                 {
                     RaycastHit hit2d;
 
-                    bool ray = Physics.Linecast(mousePos, new Vector3(mousePos.x, mousePos.y, 1), out hit2d);
-                    if (ray && Input.GetMouseButtonDown(0) && hit2d.collider.tag == "Taquin")
+                    if (Physics.Linecast(mousePos, new Vector3(mousePos.x, mousePos.y, 1), out hit2d) && Input.GetMouseButtonDown(0) && hit2d.collider.tag == "Taquin")
                     {
                         objectDraging = hit2d.collider.gameObject;
                         objectDraging.GetComponent<Collider>().enabled = false;

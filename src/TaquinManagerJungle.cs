@@ -23,9 +23,8 @@ public class TaquinManagerJungle : TaquinManager
                 {
                     RaycastHit hit2d;
 
-                    bool ray = Physics.Linecast(mousePos, new Vector3(mousePos.x, mousePos.y, 1), out hit2d);
                     // A tile already in its goal zone is locked and can no longer be dragged.
-                    if (ray && Input.GetMouseButtonDown(0) && hit2d.collider.tag == "Taquin" && hit2d.collider.GetComponent<TaquinObject>().positionActuelle != hit2d.collider.GetComponent<TaquinObject>().positionToGo)
+                    if (Physics.Linecast(mousePos, new Vector3(mousePos.x, mousePos.y, 1), out hit2d) && Input.GetMouseButtonDown(0) && hit2d.collider.tag == "Taquin" && hit2d.collider.GetComponent<TaquinObject>().positionActuelle != hit2d.collider.GetComponent<TaquinObject>().positionToGo)
                     {
                         objectDraging = hit2d.collider.gameObject;
                         objectDraging.GetComponent<Collider>().enabled = false;

@@ -30,8 +30,7 @@ public class TaquinPlage : TaquinManager
                     RaycastHit hit2d;
 
                     // Casts straight along z from the cursor to find the tile or zone beneath it.
-                    bool ray = Physics.Linecast(mousePos, new Vector3(mousePos.x, mousePos.y, 1), out hit2d);
-                    if (ray && Input.GetMouseButtonDown(0) && hit2d.collider.tag == "Taquin")
+                    if (Physics.Linecast(mousePos, new Vector3(mousePos.x, mousePos.y, 1), out hit2d) && Input.GetMouseButtonDown(0) && hit2d.collider.tag == "Taquin")
                     {
                         objectDraging = hit2d.collider.gameObject;
 
