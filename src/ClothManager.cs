@@ -37,7 +37,7 @@ public class ClothManager : MonoBehaviour
     [SerializeField]
     private Image gauntletRenderer, pantRenderer, neckRenderer;
 
-    private float currentContentCloth;
+    private int currentContentCloth;
 
     [SerializeField]
     private Animator tutorielAnimator;
@@ -319,7 +319,7 @@ public class ClothManager : MonoBehaviour
         PlayerSave.Instance.genderSet(myGender);
         PlayerSave.Instance.SaveDatas();
         changeAllMyCharacter();
-        ChangeTheClothSliderContent((int) currentContentCloth);
+        ChangeTheClothSliderContent(currentContentCloth);
     }
 
     #region Infos
