@@ -33,19 +33,19 @@ public class TapTableauClass : UiManageClass
                 Destroy(go);
             }
             // Rebuilds the pool from all good and bad prefabs each board.
-            List<GameObject> test = new List<GameObject>();
+            List<GameObject> pool = new List<GameObject>();
             for (int u = 0; u < tapGood.Length; u++)
             {
-                test.Add(tapGood[u]);
+                pool.Add(tapGood[u]);
             }
 
             for (int l = 0; l < tapBad.Length; l++)
             {
-                test.Add(tapBad[l]);
+                pool.Add(tapBad[l]);
             }
 
             allTap.Clear();
-            allTap = test;
+            allTap = pool;
             creatorTab();
 
 
