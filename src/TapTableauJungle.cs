@@ -7,7 +7,7 @@ public class TapTableauJungle : TapTableauClass
     /// <summary>
     /// Spawns taps into every slot on its own timer instead of whole boards at once.
     /// </summary>
-    protected GameObject o;
+    protected GameObject currentTap;
     [SerializeField]
     private float minChangePannel = 20, maxChangePannel = 180, minDestroy=250, maxDestroy=320;
     public float[] timerChangePannel = new float[12];
@@ -36,12 +36,12 @@ public class TapTableauJungle : TapTableauClass
             {
 
                 int choose = Random.Range(0, allTap.Count);
-                o = Instantiate(allTap[choose]);
-                o.transform.position = new Vector3(PositionTaps[i].position.x, PositionTaps[i].position.y, PositionTaps[i].position.z - 0.2f);
-                // The int result of Random.Range divided by 100 is integer division, so the
-                // lifetime is a whole 2 or 3.
-                o.transform.GetComponentInChildren<TapOkay>().timerDestruction = (Random.Range(minDestroy, maxDestroy))/100;
-                timerChangePannelBase[i] = o.GetComponentInChildren<TapOkay>().timerDestruction + (Random.Range(minChangePannel, maxChangePannel))/100;
+                currentTap = Instantiate(allTap[choose]);
+                currentTap.transform.position = new Vector3(PositionTaps[i].position.x, PositionTaps[i].position.y, PositionTaps[i].position.z - 0.2f);
+                // The bounds are floats, so the lifetime is 2.5 to 3.2 seconds and the slot waits
+                // 0.2 to 1.8 seconds more before its next tap.
+                currentTap.transform.GetComponentInChildren<TapOkay>().timerDestruction = (Random.Range(minDestroy, maxDestroy))/100;
+                timerChangePannelBase[i] = currentTap.GetComponentInChildren<TapOkay>().timerDestruction + (Random.Range(minChangePannel, maxChangePannel))/100;
                 timerChangePannel[i] = timerChangePannelBase[i];
             }
         }

@@ -27,11 +27,11 @@ public class TapUrbainManager : TapTableauJungle
             source.PlayOneShot(onSound);
 
             int index = Random.Range(0, tapNotLightUp.Count);
-            o = tapNotLightUp[index];
+            currentTap = tapNotLightUp[index];
             // Removing it here keeps a lit window from being picked twice until a tap returns it.
             tapNotLightUp.RemoveAt(index);
-            tapLightUp.Add(o);
-            o.GetComponent<TapObjectUrbain>().lightOn();
+            tapLightUp.Add(currentTap);
+            currentTap.GetComponent<TapObjectUrbain>().lightOn();
             timerChangePannel[0] = Random.Range(100, 250) / 100f;
         }
     }
