@@ -1,12 +1,12 @@
 using UnityEngine;
 using UnityEngine.UI;
+/// <summary>
+/// Spawns taps into every slot on its own timer instead of whole boards at once.
+/// </summary>
 [System.Serializable]
 public class TapTableauJungle : TapTableauClass
 {
    
-    /// <summary>
-    /// Spawns taps into every slot on its own timer instead of whole boards at once.
-    /// </summary>
     protected GameObject currentTap;
     [SerializeField]
     private float minChangePannel = 20, maxChangePannel = 180, minDestroy=250, maxDestroy=320;
